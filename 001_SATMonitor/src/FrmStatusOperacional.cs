@@ -91,6 +91,12 @@ namespace SATMonitor
         {
             InitializeComponent();
         }
+        private void btnClose_picBox_Click(object sender, EventArgs e)
+        {
+            this.DialogResult = DialogResult.Cancel;
+            this.Close();
+        }
+
         #region "Carregar Informações do Status do SAT"
         /// <summary>
         /// The status is queried only here, so the dialog shows a snapshot taken when it opened.
@@ -882,6 +888,7 @@ namespace SATMonitor
             this.btnClose_picBox.Size = new Size(30, 30);
             this.btnClose_picBox.TabIndex = 23;
             this.btnClose_picBox.TabStop = false;
+            this.btnClose_picBox.Click += new EventHandler(this.btnClose_picBox_Click);
             // 
             // label5
             // 

@@ -360,7 +360,7 @@ namespace TxtToCfe
         }
         public string LocalFile(bool bCanc)
         {
-            if (bCanc) return SatIO.GetLocal(Funcao.CancelaCupom); else return SatIO.GetLocal(Funcao.EnviaCupom);
+            if (bCanc) return SatIO.GetLocal(Funcao.CfeCancRet); else return SatIO.GetLocal(Funcao.CfeRet);
         }
         public bool Log
         {

@@ -5,7 +5,7 @@ namespace zenvara.sat.dados
     using System.Collections.Generic;
     using zenvara.sat.imprimir;
     using zenvara.sat.uteis;
-    using zenvara.sat.uteis.Tipos;
+    using static zenvara.sat.uteis.Tipos;
 
     /// <summary>
     /// Turns fiscal device replies for a cancellation into "key|value" result lines, and builds,
@@ -22,12 +22,12 @@ namespace zenvara.sat.dados
         public List<string> RetornoOK(string[] arrRet)
         {
             string retorno = Funcoes.Base64ToASCII(arrRet[6]);
-            CFeCanc objCFeCancelado = Serealizar.Deserealizar<CFeCanc>(new CFeCanc(), retorno);
+            CFeCanc objCFeCancelado = (CFeCanc)Serealizar.Deserealizar<CFeCanc>(new CFeCanc(), retorno);
             // The last document key and number are recorded before the file is written. So they
             // are set even if saving or printing fails later.
             variaveis.Instance.Param.UltimoCFe = arrRet[8];
             variaveis.Instance.Param.UltimaNumeracaoCFe = objCFeCancelado.infCFe.ide.nCFe;
-            SatIO.GravarXML(retorno, Funcao.Retorno);
+            SatIO.GravarXML(retorno, Funcao.CfeCancRet);
             List<string> returno = new List<string>();
             returno.Add("IDENTIFICA|" + variaveis.Instance.nControle);
             returno.Add("Confirma|1");
@@ -79,8 +79,8 @@ namespace zenvara.sat.dados
                 new LogAtividade
                 {
                     msg = string.Join("|", arrRet),
-                    operacao = Operacao.Cancelamento,
-                    status = Status.Error
+                    operacao = Operacao.CancelarUltimaVenda,
+                    status = Status.Erro
                 });
             List<string> retorno = new List<string>();
             retorno.Add("IDENTIFICA|" + variaveis.Instance.nControle);
@@ -140,7 +140,7 @@ namespace zenvara.sat.dados
         {
             try
             {
-                SatIO.GravarXML(new CancelarHelper(cfe).GetXML(), Funcao.CancelarCupom);
+                SatIO.GravarXML(new CancelarHelper(cfe).GetXML(), Funcao.CfeCanc);
             }
             catch
             {
@@ -163,8 +163,8 @@ namespace zenvara.sat.dados
                                 new LogAtividade
                                 {
                                     msg = validar.RetornoString,
-                                    operacao = Operacao.ValidacaoCancelamento,
-                                    status = Status.Error
+                                    operacao = Operacao.CancelarUltimaVenda,
+                                    status = Status.Erro
                                 });
                 throw new Exception("Erro de validação de dados." + "\n Por favor, preencha os campos corretamente!" + "\n\n" + validar.RetornoString);
             }

@@ -3,6 +3,7 @@ namespace zenvara.sat.dados
     using CfeCancSAT;
     using System;
     using zenvara.sat.uteis;
+    using static zenvara.sat.uteis.Tipos;
 
     /// <summary>
     /// Builds the cancellation document for serialization, either from separate fields or by
@@ -71,7 +72,7 @@ namespace zenvara.sat.dados
 
         public void GravarIO()
         {
-            SatIO.GravarXML(GetXML(), Funcao.CancelarCupom);
+            SatIO.GravarXML(GetXML(), Funcao.CfeCanc);
         }
     }
 }

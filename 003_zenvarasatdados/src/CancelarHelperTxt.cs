@@ -169,7 +169,7 @@ namespace zenvara.sat.dados
             // The recipient is read only for the software version 20150701. Here the CPF check
             // runs before the CNPJ check, and an invalid number is blanked instead of thrown. For
             // other versions the recipient field is marked as not specified.
-            if (variaveis.Instance.Param.VerSoftBasicoConf == 20150701)
+            if (variaveis.Instance.Param.VerSoftBasicoConf == Tipos.VersaoSW.Versao0_06)
             {
                 if (!campos[1].Trim().Equals(string.Empty))
                 {

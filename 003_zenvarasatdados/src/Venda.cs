@@ -9,7 +9,8 @@ namespace zenvara.sat.dados
     using System.Windows.Forms;
     using zenvara.sat.imprimir;
     using zenvara.sat.uteis;
-    using zenvara.sat.uteis.Tipos;
+    using zenvara.sat.externo;
+    using static zenvara.sat.uteis.Tipos;
 
     /// <summary>
     /// Turns the fiscal device's sale and cancellation replies into pipe-separated reply lines,
@@ -55,7 +56,7 @@ namespace zenvara.sat.dados
             variaveis.Instance.Param.UltimaNumeracaoCFe = o.infCFe.ide.nCFe;
             // The XML is saved before the print attempt, so the sale is on disk even when printing
             // throws.
-            SatIO.GravarXML(xml, Funcao.Venda);
+            SatIO.GravarXML(xml, Funcao.CfeRet);
             List<string> retornoApp = new List<string>();
             retornoApp.Add("IDENTIFICA|" + variaveis.Instance.nControle);
             retornoApp.Add("Confirma|1");
@@ -112,8 +113,8 @@ namespace zenvara.sat.dados
                 new LogAtividade()
                 {
                     msg = string.Join("|", arrRet),
-                    operacao = Operacao.ConsultarCancelamento,
-                    status = Status.Ok
+                    operacao = Operacao.EnviarDadosVenda,
+                    status = Status.Sucesso
                 });
 
             List<string> list = new List<string>();
@@ -276,7 +277,7 @@ namespace zenvara.sat.dados
             try
             {
                 // Save failures reach the caller unchanged.
-                SatIO.GravarXML(GetXML(), Funcao.Envio);
+                SatIO.GravarXML(GetXML(), Funcao.Cfe);
             }
             catch
             {
@@ -305,8 +306,8 @@ namespace zenvara.sat.dados
                 new LogAtividade()
                 {
                     msg = validador.RetornoString,
-                    operacao = Operacao.ConsultarCancelamento,
-                    status = Status.Ok
+                    operacao = Operacao.EnviarDadosVenda,
+                    status = Status.Sucesso
                 });
             this.rowsError = new List<string>();
             this.rowsError.Add("IDENTIFICA|" + variaveis.Instance.nControle);
@@ -327,11 +328,11 @@ namespace zenvara.sat.dados
         public void TestarImpressao()
         {
             variaveis.Instance.Param.UltimoCFe = "CFe35160861099008000141599000021870015332948144";
-            CfeRecepcao.CFe de = (CfeRecepcao.CFe)Serealizar.Deserealizar<CfeRecepcao.CFe>(new CfeRecepcao.CFe(), SatIO.LoadFileXML(SatIO.FileName(Funcao.Venda)).OuterXml);
+            CfeRecepcao.CFe de = (CfeRecepcao.CFe)Serealizar.Deserealizar<CfeRecepcao.CFe>(new CfeRecepcao.CFe(), SatIO.LoadFileXML(SatIO.FileName(Funcao.CfeRet)).OuterXml);
             new Imprimir_Cupom(de).imprimir();
 
             variaveis.Instance.Param.UltimoCFe = "ADC35160861099008000141599000021870015364175817";
-            CFeCanc dc = (CFeCanc)Serealizar.Deserealizar<CFeCanc>(new CFeCanc(), SatIO.LoadFileXML(SatIO.FileName(Funcao.Cancelar)).OuterXml);
+            CFeCanc dc = (CFeCanc)Serealizar.Deserealizar<CFeCanc>(new CFeCanc(), SatIO.LoadFileXML(SatIO.FileName(Funcao.CfeCancRet)).OuterXml);
             new Imprimir_Cupom(dc).imprimir();
 
         }

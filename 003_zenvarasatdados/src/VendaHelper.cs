@@ -743,7 +743,7 @@ namespace zenvara.sat.dados
         public void GravarIO()
         {
             // The XML is built fresh from the current state of cfe at the moment of the call.
-            SatIO.GravarXML(GetXML(), Tipos.Funcao.EnviarDadosVenda);
+            SatIO.GravarXML(GetXML(), Tipos.Funcao.Cfe);
         }
 
         #endregion RETORNAR OBJETO

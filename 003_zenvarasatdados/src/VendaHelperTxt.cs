@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CfeSAT;
 
-using zenvara.sat.uteis.Tipos;
+using static zenvara.sat.uteis.Tipos;
 using zenvara.sat.uteis;
 
 namespace zenvara.sat.dados
@@ -527,7 +527,7 @@ namespace zenvara.sat.dados
 
       // With this software version the code goes into the CEST field and is kept only when it has
       // exactly seven digits; with other versions it is written as a fiscal note on the item.
-      if (variaveis.Instance.Param.VerSoftBasicoConf == VersaoSW.ver_20180801)
+      if (variaveis.Instance.Param.VerSoftBasicoConf == VersaoSW.Versao0_08)
       {
         detProd.prod.CEST = Funcoes.ExtrairNumero(campos[1]);
         if (detProd.prod.CEST.Length != 7)

@@ -1,7 +1,6 @@
 using System;
 using System.Threading;
 using zenvara.sat.uteis;
-using zenvara.sat.uteis.Extensao;
 
 namespace zenvara.sat.externo
 {
@@ -80,7 +79,7 @@ namespace zenvara.sat.externo
 
             // In debug mode the cleaned reply is written to a text file before it is split.
             if (variaveis.Instance.debug)
-                SatIO.GravarTXT(CSR, Tipos.Funcao.Venda);
+                SatIO.GravarTXT(CSR, Tipos.Funcao.CfeRet);
 
             return CSR.Split('|');
         }
@@ -275,7 +274,7 @@ namespace zenvara.sat.externo
             {
                 for (int i = 0; i < 4; i++)
                 {
-                    if (variaveis.Instance.Param.SATMod == Tipos.SATFab.Daruma)
+                    if (variaveis.Instance.Param.SATMod == Tipos.SATFab.DARUMA)
                         CSR = ImportSATDLL.mAssociarAssinatura(Funcoes.GetSessao(), variaveis.Instance.Param.cAtivacao, cnpjs, ass);
                     else
                         CSR = ImportSATDLL.mAssociarAssinatura(Funcoes.GetSessao(), variaveis.Instance.Param.cAtivacao, cnpjs[0] + cnpjs[1], ass);
@@ -439,6 +438,54 @@ namespace zenvara.sat.externo
                 throw new Exception("Erro ao tentar comunicar com SAT!" + ex.Message);
             }
             return CSR.Split('|');
+        }
+
+        /// <summary>
+        /// Runs ConsultarStatusOperacional and fills StatusOp from the reply fields in their order.
+        /// IsConsulta is true only for the success code 10000; an error reply leaves the device's
+        /// message in Mensagem.
+        /// </summary>
+        public static Tipos.StatusOp ConsultarStatusOperacionalToObj()
+        {
+            string[] ret = ConsultarStatusOperacional();
+            string campo(int i) => i < ret.Length ? ret[i].Trim() : string.Empty;
+
+            Tipos.StatusOp statusOp = new Tipos.StatusOp();
+            statusOp.NumeroSessao = campo(0);
+            statusOp.EEEEE = campo(1);
+            statusOp.Mensagem = campo(2);
+            statusOp.Cod = campo(3);
+            statusOp.MsgSEFAZ = campo(4);
+            statusOp.IsConsulta = statusOp.EEEEE == "10000";
+            if (!statusOp.IsConsulta)
+                return statusOp;
+
+            statusOp.NSerie = campo(5);
+            statusOp.Tipo_Lan = campo(6);
+            statusOp.Lan_IP = campo(7);
+            statusOp.Lan_Mac = campo(8);
+            statusOp.Lan_Mask = campo(9);
+            statusOp.Lan_GW = campo(10);
+            statusOp.Lan_Dns_1 = campo(11);
+            statusOp.Lan_DNS_2 = campo(12);
+            statusOp.Status_Lan = campo(13);
+            statusOp.Nivel_Bateria = campo(14);
+            statusOp.MT_Total = campo(15);
+            statusOp.MT_Usada = campo(16);
+            statusOp.DH_AtualStr = campo(17);
+            statusOp.Ver_SB = campo(18);
+            statusOp.Ver_Layout = campo(19);
+            statusOp.Ultimo_CF = campo(20);
+            statusOp.Lista_Inicial = campo(21);
+            statusOp.Lista_Final = campo(22);
+            statusOp.DH_CFeStr = campo(23);
+            statusOp.DH_UltimaStr = campo(24);
+            statusOp.Cert_Emissao = campo(25);
+            statusOp.Cert_Vencimento = campo(26);
+            statusOp.Estado_Operacao = campo(27);
+            int.TryParse(statusOp.Estado_Operacao, out int cEstado);
+            statusOp.cEstado_Operacao = cEstado;
+            return statusOp;
         }
 
         //ExtrairLogs
@@ -719,7 +766,7 @@ namespace zenvara.sat.externo
 
             switch (variaveis.Instance.Param.SATMod)
             {
-                case Tipos.SATFab.Gertec:
+                case Tipos.SATFab.GERTEC:
                 case Tipos.SATFab.GertecMFe:
                     SATDLL = new SATGertec();
                     break;

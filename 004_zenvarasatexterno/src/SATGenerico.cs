@@ -33,6 +33,13 @@ namespace zenvara.sat.externo
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         private delegate IntPtr AssociarAssinatura(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, [MarshalAs(UnmanagedType.LPStr)] string CNPJvalue, [MarshalAs(UnmanagedType.LPStr)] string assinaturaCNPJs);
 
+        /// <summary>
+        /// Same export as AssociarAssinatura, for libraries that take the CNPJs as an array of
+        /// ANSI strings.
+        /// </summary>
+        [UnmanagedFunctionPointer(CallingConvention.StdCall)]
+        private delegate IntPtr AssociarAssinaturaArray(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, [MarshalAs(UnmanagedType.LPArray, ArraySubType = UnmanagedType.LPStr)] string[] CNPJvalue, [MarshalAs(UnmanagedType.LPStr)] string assinaturaCNPJs);
+
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
         private delegate IntPtr AtivarSAT(int numeroSessao, int subComando, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, [MarshalAs(UnmanagedType.LPStr)] string CNPJ, int cUF);
 
@@ -348,6 +355,29 @@ namespace zenvara.sat.externo
         }
 
         /// <summary>
+        /// Associa a assinatura do AC, com os CNPJs enviados como array (software house e contribuinte).
+        /// </summary>
+        public string mAssociarAssinatura(string nSessao, string cAtivacao, string[] CNPJvalue, string assinaturaCNPJs)
+        {
+            try
+            {
+                LoadDLL();
+                IntPtr ip = GetProcAddress(dll, "AssociarAssinatura");
+                if (ip == IntPtr.Zero)
+                    throw new Exception(string.Format("Método \"{0}\" não encontrado na dll \"{1}\"", "AssociarAssinatura", Environment.CurrentDirectory + dllName));
+                AssociarAssinaturaArray assinatura = (AssociarAssinaturaArray)Marshal.GetDelegateForFunctionPointer(ip, typeof(AssociarAssinaturaArray));
+                return Marshal.PtrToStringAnsi(assinatura(int.Parse(nSessao), cAtivacao, CNPJvalue, assinaturaCNPJs));
+            }
+            catch (Exception ex)
+            {
+                throw ex;
+            }
+            finally
+            {
+            }
+        }
+
+        /// <summary>
         /// Solicita que o equipamento SAT baixe e inicialize as últimas atualizações disponíveis no momento para o seu software 
         /// </summary>
         public string mAtualizarSoftwareSAT(string nSessao, string cAtivacao)
@@ -486,17 +516,16 @@ namespace zenvara.sat.externo
             // SATMod is read from the shared configuration singleton at each call.
             switch (uteis.variaveis.Instance.Param.SATMod)
             {
-                case uteis.Tipos.SATFab.BEMA:
+                case uteis.Tipos.SATFab.BEMATECH:
                     ret = "BemaSAT.dll";
                     break;
-                // Dimep, SATDIMEP and ImpressoraNakaoka all share the same SAT.dll file name.
-                case uteis.Tipos.SATFab.Dimep:
-                case uteis.Tipos.SATFab.SATDIMEP:
+                // DIMEP and ImpressoraNakaoka share the same SAT.dll file name.
+                case uteis.Tipos.SATFab.DIMEP:
                 case uteis.Tipos.SATFab.ImpressoraNakaoka:
                     ret = "SAT.dll";
                     break;
 
-                case uteis.Tipos.SATFab.GERSAT:
+                case uteis.Tipos.SATFab.GERTEC:
                 // The cloud GERSAT option uses the same library as the local GERSAT option.
                 case uteis.Tipos.SATFab.GERSATNUVEM:                    
                     ret = "GERSAT.dll";

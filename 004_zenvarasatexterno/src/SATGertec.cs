@@ -9,7 +9,7 @@ namespace zenvara.sat.externo
     /// session number, makes one native call and copies the returned ANSI text into a managed
     /// string.
     /// </summary>
-    public class SATGertec : ISATDLL
+    public unsafe class SATGertec : ISATDLL
     {
         /// <summary>
         /// A função de teste fim à fim tem como objetivo receber uma mensagem em pDadosVenda contendo um CF-e-SAT definido no Manual
@@ -28,7 +28,7 @@ namespace zenvara.sat.externo
             _ = Int32.TryParse(nSessao, out intParsed);
             // The reply is read as ANSI from the pointer the library returns; this wrapper never
             // frees that pointer.
-            return Marshal.PtrToStringAnsi(GerSatDll.TesteFimAFim(intParsed, cAtivacao, pDadosVenda));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.TesteFimAFim(intParsed, cAtivacao, pDadosVenda));
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace zenvara.sat.externo
                 // Same parsing rule as the other methods: an unparsable session becomes 0.
                 _ = Int32.TryParse(nSessao, out intParsed);
 
-                string res = Marshal.PtrToStringAnsi(GerSatDll.ConsultarStatusOperacional(intParsed, cAtivacao));
+                string res = Marshal.PtrToStringAnsi((IntPtr)GerSatDll.ConsultarStatusOperacional(intParsed, cAtivacao));
                 // The ANSI reply is turned back into its raw bytes with the machine's default code
                 // page and then decoded as UTF-8, so accented text in the status message shows
                 // correctly only when the device actually sent UTF-8 bytes.
@@ -85,7 +85,7 @@ namespace zenvara.sat.externo
             // parsed here.
             int intParsed = 0;
             _ = Int32.TryParse(nSessao, out intParsed);
-            return Marshal.PtrToStringAnsi(GerSatDll.AtivarSAT(intParsed, subComando, cAtivacao, CNPJ, cUF));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.AtivarSAT(intParsed, subComando, cAtivacao, CNPJ, cUF));
         }
 
         /// <summary>
@@ -102,7 +102,7 @@ namespace zenvara.sat.externo
             // The certificate XML is handed to the library unchanged.
             int intParsed = 0;
             _ = Int32.TryParse(nSessao, out intParsed);
-            return Marshal.PtrToStringAnsi(GerSatDll.ComunicarCertificadoICPBRASIL(intParsed, cAtivacao, certificado));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.ComunicarCertificadoICPBRASIL(intParsed, cAtivacao, certificado));
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace zenvara.sat.externo
             // the returned text.
             int intParsed = 0;
             _ = Int32.TryParse(nSessao, out intParsed);
-            return Marshal.PtrToStringAnsi(GerSatDll.EnviarDadosVenda(intParsed, cAtivacao, pDadosVenda));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.EnviarDadosVenda(intParsed, cAtivacao, pDadosVenda));
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace zenvara.sat.externo
             // format check on the key.
             int intParsed = 0;
             _ = Int32.TryParse(nSessao, out intParsed);
-            return Marshal.PtrToStringAnsi(GerSatDll.CancelarUltimaVenda(intParsed, cAtivacao, chave, pDadosCanc));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.CancelarUltimaVenda(intParsed, cAtivacao, chave, pDadosCanc));
         }
 
         /// <summary>
@@ -156,7 +156,7 @@ namespace zenvara.sat.externo
             // activation code is known.
             int intParsed = 0;
             _ = Int32.TryParse(nSessao, out intParsed);
-            return Marshal.PtrToStringAnsi(GerSatDll.ConsultarSAT(intParsed));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.ConsultarSAT(intParsed));
         }
 
         /// <summary>
@@ -173,7 +173,7 @@ namespace zenvara.sat.externo
             // same parse-or-zero rule.
             int intParsed = 0;
             _ = Int32.TryParse(nSessao, out intParsed);
-            return Marshal.PtrToStringAnsi(GerSatDll.ConsultarNumeroSessao(intParsed, cAtivacao, cNumeroDeSessao));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.ConsultarNumeroSessao(intParsed, cAtivacao, cNumeroDeSessao));
         }
 
         /// <summary>
@@ -189,7 +189,7 @@ namespace zenvara.sat.externo
             // The network configuration XML is passed through without changes.
             int intParsed = 0;
             _ = Int32.TryParse(nSessao, out intParsed);
-            return Marshal.PtrToStringAnsi(GerSatDll.ConfigurarInterfaceDeRede(intParsed, cAtivacao, pDadosConfig));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.ConfigurarInterfaceDeRede(intParsed, cAtivacao, pDadosConfig));
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace zenvara.sat.externo
             // the caller.
             int intParsed = 0;
             _ = Int32.TryParse(nSessao, out intParsed);
-            return Marshal.PtrToStringAnsi(GerSatDll.AssociarAssinatura(intParsed, cAtivacao, CNPJvalue, assinaturaCNPJs));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.AssociarAssinatura(intParsed, cAtivacao, CNPJvalue, assinaturaCNPJs));
         }
 
         /// <summary>
@@ -237,7 +237,7 @@ namespace zenvara.sat.externo
             _ = Int32.TryParse(nSessao, out intParsed);
             // Same parse-then-call pattern; the reply text is the only result, and any failure has
             // to be read from it.
-            return Marshal.PtrToStringAnsi(GerSatDll.AtualizarSoftwareSAT(intParsed, cAtivacao));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.AtualizarSoftwareSAT(intParsed, cAtivacao));
         }
 
         public string mExtrairLogs(string nSessao, string cAtivacao)
@@ -246,7 +246,7 @@ namespace zenvara.sat.externo
             _ = Int32.TryParse(nSessao, out intParsed);
             // The log content comes back within the reply string, so its length is limited only by
             // what the library returns.
-            return Marshal.PtrToStringAnsi(GerSatDll.ExtrairLogs(intParsed, cAtivacao));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.ExtrairLogs(intParsed, cAtivacao));
         }
 
         public string mBloquearSAT(string nSessao, string cAtivacao)
@@ -255,14 +255,14 @@ namespace zenvara.sat.externo
             _ = Int32.TryParse(nSessao, out intParsed);
             // Locking and unlocking below share the same pattern and differ only in the native
             // entry point.
-            return Marshal.PtrToStringAnsi(GerSatDll.BloquearSAT(intParsed, cAtivacao));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.BloquearSAT(intParsed, cAtivacao));
         }
 
         public string mDesbloquearSAT(string nSessao, string cAtivacao)
         {
             int intParsed = 0;
             _ = Int32.TryParse(nSessao, out intParsed);
-            return Marshal.PtrToStringAnsi(GerSatDll.DesbloquearSAT(intParsed, cAtivacao));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.DesbloquearSAT(intParsed, cAtivacao));
         }
 
         public string mTrocarCodigoDeAtivacao(string nSessao, string cAtivacao, string opcao, string novoCodigo, string confNovoCodigo)
@@ -275,7 +275,7 @@ namespace zenvara.sat.externo
             _ = Int32.TryParse(opcao, out opcaoParsed);
             // The new code and its confirmation go to the device unchanged; checking that they
             // match is left to the device.
-            return Marshal.PtrToStringAnsi(GerSatDll.TrocarCodigoDeAtivacao(nSessaoParsed, cAtivacao, opcaoParsed, novoCodigo, confNovoCodigo));
+            return Marshal.PtrToStringAnsi((IntPtr)GerSatDll.TrocarCodigoDeAtivacao(nSessaoParsed, cAtivacao, opcaoParsed, novoCodigo, confNovoCodigo));
         }
     }
 }

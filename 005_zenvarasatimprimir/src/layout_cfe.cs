@@ -680,10 +680,10 @@ namespace zenvara.sat.imprimir
                     switch (item.prod.indRegra.ToUpper())
                     {
                         case "T":
-                            vlrunit = Funcoes.StrToDec(item.prod.vUnCom, 3);
+                            vlrunit = Funcoes.DecToStr(Funcoes.StrToDec(item.prod.vUnCom), 3);
                             break;
                         default:
-                            vlrunit = Funcoes.StrToDec(item.prod.vUnCom, 2);
+                            vlrunit = Funcoes.DecToStr(Funcoes.StrToDec(item.prod.vUnCom), 2);
                             break;
                     }
                     s = string.Format("{0,6:S} {1,3:S} x {2,10:S} {3,10:S} {4,10:S}",

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using static zenvara.sat.uteis.Variaveis;
+using static zenvara.sat.uteis.variaveis;
 
 namespace zenvara.sat.uteis
 {

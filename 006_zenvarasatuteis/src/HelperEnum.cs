@@ -50,7 +50,7 @@ namespace zenvara.sat.uteis
         /// Returns the XmlEnum name of a value; throws if that field has no XmlEnum attribute or
         /// the value is not a named member.
         /// </summary>
-        public static string GetValueFromDescription<T>(T value)
+        public static string GetValueFromDescription<T>(this T value)
         {
             System.Reflection.FieldInfo fieldInfo = value.GetType().GetField(Enum.GetName(typeof(T), value));
             XmlEnumAttribute[] attribs = (XmlEnumAttribute[])fieldInfo.GetCustomAttributes(typeof(XmlEnumAttribute), false);

@@ -494,14 +494,18 @@ namespace zenvara.sat.uteis
         }
 
         /// <summary>
-        /// Rewrites the settings from memory first unless the session is "000000", then reloads
-        /// them from disk. Any failure is shown and saved as a text file in PathStartup instead of
-        /// being thrown.
+        /// Creates the settings file with the defaults when it does not exist. Rewrites the
+        /// settings from memory first unless the session is "000000", then reloads them from
+        /// disk. Any failure is shown and saved as a text file in PathStartup instead of being
+        /// thrown.
         /// </summary>
         public static void LerConfig()
         {
             try
             {
+                if (!File.Exists(FileName(Tipos.Funcao.Config)))
+                    CreateConfig();
+
                 //atualiza arquivo para nova Versao
                 if (!variaveis.Instance.Param.UltimaSessao.Equals("000000"))
                     GravarConfig();

@@ -341,6 +341,7 @@ namespace zenvara.sat.uteis
             CancelarUltimaVenda              = 11,
             ComunicarCertificadoICPBRASIL    = 12,
             Outras_LerConfig                 = 13,            
+            Desconhecida                     = 100,
         };
 
         public enum Status : int
@@ -652,7 +653,10 @@ namespace zenvara.sat.uteis
             [XmlEnum("GERTEC")]    GERTEC    = 6,
             [XmlEnum("KRYPTUS")]   KRYPTUS   = 7,          // (CNPJ: 08.339.327/0001-45)          
             [XmlEnum("ControlID")] ControlID = 8,          // (CNPJ: 13.658.134/0001-33)          
-            [XmlEnum("EPSON")]     EPSON     = 9           // (CNPJ: 56.889.634/0001-38)          
+            [XmlEnum("EPSON")]     EPSON     = 9,          // (CNPJ: 56.889.634/0001-38)          
+            [XmlEnum("ImpressoraNakaoka")] ImpressoraNakaoka = 10,
+            [XmlEnum("GERSATNUVEM")] GERSATNUVEM = 11,
+            [XmlEnum("GertecMFe")] GertecMFe = 12
         }
         #endregion
     }    
