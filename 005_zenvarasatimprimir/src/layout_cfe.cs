@@ -297,7 +297,7 @@ namespace zenvara.sat.imprimir
         {
             // All coordinates on the page are in millimetres from here on. The 74 mm paper width
             // and the image-height conversions rely on this unit.
-            e.Graphics.PageUnit = GraphicsUnit.Millimeter;
+            UnidadeMono.Preparar(sender, e.Graphics);
             this.gfx = e.Graphics;
             this.Draw_Cabecalho();
             this.Draw_separador();
@@ -402,7 +402,7 @@ namespace zenvara.sat.imprimir
                 {
                     // The barcode is drawn 3 units below the line position, and the 3 is not added
                     // to imageHeight.
-                    gfx.DrawImage(this.BarrasCanc, new Point(0, (int)(this.YPosicao_vertical(printFont_P)) + 3));
+                    gfx.DrawImage(this.BarrasCanc, new Point(0, (int)(this.YPosicao_vertical(printFont_P)) + (int)UnidadeMono.Mm(3)));
                     // Converts the image's pixel height to a height in page millimetres at 15 per
                     // 58 pixels. For example, a 116-pixel-high image gives 30, and after
                     // Math.Round and the added 1.5589, 31.5589 is carried to the next line.
@@ -517,7 +517,7 @@ namespace zenvara.sat.imprimir
                         // first word longer than 30 characters prints an empty line first.
                         if (cur.Length > maxCharIndex)
                         {
-                            gfx.DrawString(accum, printFont_G, myBrush, 20, this.YPosicao_vertical(this.printFont_G), new StringFormat());
+                            gfx.DrawString(accum, printFont_G, myBrush, UnidadeMono.Mm(20), this.YPosicao_vertical(this.printFont_G), new StringFormat());
                             count++;
 
                             accum = words[i] + " ";
@@ -527,13 +527,13 @@ namespace zenvara.sat.imprimir
                         else
                             accum += words[i] + " ";
                     }
-                    gfx.DrawString(accum, printFont_G, myBrush, 20, this.YPosicao_vertical(this.printFont_G), new StringFormat());
+                    gfx.DrawString(accum, printFont_G, myBrush, UnidadeMono.Mm(20), this.YPosicao_vertical(this.printFont_G), new StringFormat());
                     count++;
                 }
                 else
                 {
                     this.line = ln;
-                    gfx.DrawString(line, printFont_G, myBrush, 20, this.YPosicao_vertical(this.printFont_G), new StringFormat());
+                    gfx.DrawString(line, printFont_G, myBrush, UnidadeMono.Mm(20), this.YPosicao_vertical(this.printFont_G), new StringFormat());
                     this.count++;
 
                 }
@@ -587,7 +587,7 @@ namespace zenvara.sat.imprimir
         private void LinhaCentral(String line, Font f)
         {
             // The line is centred across the paper width less 1 mm, starting at x = 0.
-            SizeF currentSizeF = new SizeF(this.PapelWidthMM - 1, f.GetHeight(gfx));
+            SizeF currentSizeF = new SizeF(UnidadeMono.Mm(this.PapelWidthMM - 1), f.GetHeight(gfx));
             RectangleF rect = new RectangleF(new PointF(0, this.YPosicao_vertical(f)), currentSizeF);
             StringFormat stringFormat = new StringFormat(StringFormatFlags.NoClip);
             stringFormat.LineAlignment = (StringAlignment.Near);
@@ -952,18 +952,18 @@ namespace zenvara.sat.imprimir
             if (this.y == 0)
             {
                 this.y = this.topMargin + this.imageHeight + 0.15F;
-                this.ytmp = (xFont.GetHeight(gfx) * 0.42F) - 0.15F;
+                this.ytmp = (UnidadeMono.ParaMm(xFont.GetHeight(gfx)) * 0.42F) - 0.15F;
             }
             else
             {
                 // Every call after the first advances y by the font height plus any pending image
                 // height and first-line extra, then clears both, so an image's height is added
                 // once, on the next line drawn after it.
-                this.y = this.y + xFont.GetHeight(gfx) + this.imageHeight + ytmp;
+                this.y = this.y + UnidadeMono.ParaMm(xFont.GetHeight(gfx)) + this.imageHeight + ytmp;
                 this.imageHeight = 0;
                 this.ytmp = 0;
             }
-            return this.y;
+            return UnidadeMono.Mm(this.y);
         }
 
         private void DrawQRCode()
@@ -975,7 +975,7 @@ namespace zenvara.sat.imprimir
                     float i_width = ConvertPXToMM(QRCode.Width);
                     // X is the paper width times the image width in millimetres, halved. For
                     // example, 200 px gives about 0.53 mm and 74 * 0.53 / 2 ≈ 19.6.
-                    gfx.DrawImage(this.QRCode, new PointF(this.PapelWidthMM * i_width / 2, this.YPosicao_vertical(this.printFont_P)));
+                    gfx.DrawImage(this.QRCode, new PointF(UnidadeMono.Mm(this.PapelWidthMM * i_width / 2), this.YPosicao_vertical(this.printFont_P)));
                     // This division is integer division, because Height and 58 are both int. A
                     // 100-pixel-high image gives 1 * 15 = 15, not about 25.9.
                     float img_size = (this.QRCode.Height / 58) * 15;
@@ -996,7 +996,7 @@ namespace zenvara.sat.imprimir
                 try
                 {
                     float i_width = ConvertPXToMM(QRCodeCanc.Width);
-                    gfx.DrawImage(this.QRCodeCanc, new PointF(this.PapelWidthMM * i_width / 2, this.YPosicao_vertical(this.printFont_P)));
+                    gfx.DrawImage(this.QRCodeCanc, new PointF(UnidadeMono.Mm(this.PapelWidthMM * i_width / 2), this.YPosicao_vertical(this.printFont_P)));
                     double img_size = (this.QRCodeCanc.Height / 58.0) * 15;
                     // Unlike DrawQRCode, this divides as floating point and rounds, then adds 0.7
                     // instead of the font size.
@@ -1064,7 +1064,7 @@ namespace zenvara.sat.imprimir
                 format.SetMeasurableCharacterRanges(ranges);
                 regions = gfx.MeasureCharacterRanges(text, font, rect, format);
                 rect = regions[0].GetBounds(gfx);
-                return (int)(rect.Right + 1.0f);
+                return (int)(UnidadeMono.Largura(gfx, text, font, rect.Right) + 1.0f);
             }catch (Exception ex)
             {
                 throw new Exception(ex.Message + "--MeasureDisplayStringWidth");
@@ -1146,7 +1146,7 @@ namespace zenvara.sat.imprimir
         {
             // Trailing spaces are counted in the measured size.
             SizeF curSize = gfx.MeasureString(texto, f, new PointF(0, 0), new StringFormat(StringFormatFlags.MeasureTrailingSpaces));
-            return curSize;
+            return UnidadeMono.Tamanho(gfx, texto, f, curSize);
         }
 
         #endregion

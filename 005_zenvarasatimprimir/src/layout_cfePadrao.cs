@@ -263,7 +263,7 @@ namespace zenvara.sat.imprimir
         {
             // From here on, every coordinate and every measured width is in millimetres. That is
             // why widths are compared with 75 and 74 further down.
-            e.Graphics.PageUnit = GraphicsUnit.Millimeter;
+            UnidadeMono.Preparar(sender, e.Graphics);
 
             gfx = e.Graphics;
             // The order of these calls sets the order of blocks on paper. Each call advances
@@ -374,7 +374,7 @@ namespace zenvara.sat.imprimir
             {
                 try
                 {
-                    gfx.DrawImage(BarrasCanc, new Point(0, (int)YPosicao_vertical(printFont_P) + 3));
+                    gfx.DrawImage(BarrasCanc, new Point(0, (int)YPosicao_vertical(printFont_P) + (int)UnidadeMono.Mm(3)));
                     // Converts the image pixel height into the units added to the Y position,
                     // scaled by 15/58. For example, a height of 116 gives 30, and with the 3 unit
                     // gap 33 is added to imageHeight.
@@ -503,20 +503,20 @@ namespace zenvara.sat.imprimir
                         line = row.Substring(start, maxChar);
                         // The text starts 20 mm from the left so it sits beside the logo rather
                         // than over it.
-                        gfx.DrawString(line, printFont_G, myBrush, 20, YPosicao_vertical(printFont_G), new StringFormat());
+                        gfx.DrawString(line, printFont_G, myBrush, UnidadeMono.Mm(20), YPosicao_vertical(printFont_G), new StringFormat());
                         count += 1;
                         start += maxChar;
                         length -= maxChar;
                     }
 
                     line = row;
-                    gfx.DrawString(line.Substring(start, line.Length - start), printFont_G, myBrush, 20, YPosicao_vertical(printFont_G), new StringFormat());
+                    gfx.DrawString(line.Substring(start, line.Length - start), printFont_G, myBrush, UnidadeMono.Mm(20), YPosicao_vertical(printFont_G), new StringFormat());
                     count += 1;
                 }
                 else
                 {
                     line = row;
-                    gfx.DrawString(line, printFont_G, myBrush, 20, YPosicao_vertical(printFont_G), new StringFormat());
+                    gfx.DrawString(line, printFont_G, myBrush, UnidadeMono.Mm(20), YPosicao_vertical(printFont_G), new StringFormat());
                     count += 1;
                 }
             }
@@ -853,7 +853,7 @@ namespace zenvara.sat.imprimir
             {
                 try
                 {
-                    gfx.DrawImage(Barras, new Point(0, (int)YPosicao_vertical(printFont_P) + 3));
+                    gfx.DrawImage(Barras, new Point(0, (int)YPosicao_vertical(printFont_P) + (int)UnidadeMono.Mm(3)));
                     double h = (((double)Barras.Height / (double)58) * 15);
                     imageHeight += (int)Math.Round(h) + 3;
                 }
@@ -869,7 +869,7 @@ namespace zenvara.sat.imprimir
         /// </summary>
         private float YPosicao_vertical(Font xFont)
         {
-            return topMargin + ((count * xFont.GetHeight(gfx)) + imageHeight);
+            return UnidadeMono.Mm(topMargin + ((count * UnidadeMono.ParaMm(xFont.GetHeight(gfx))) + imageHeight));
         }
 
         private void DrawQRCode()
@@ -878,7 +878,7 @@ namespace zenvara.sat.imprimir
             {
                 try
                 {
-                    gfx.DrawImage(QRCode, new Point(13, (int)YPosicao_vertical(printFont_P) + 3));
+                    gfx.DrawImage(QRCode, new Point((int)UnidadeMono.Mm(13), (int)YPosicao_vertical(printFont_P) + (int)UnidadeMono.Mm(3)));
                     double h = (((double)QRCode.Height / (double)58) * 15);
                     // This sets imageHeight instead of adding to it, unlike the barcode.
                     imageHeight = (int)Math.Round(h) + 3;
@@ -895,7 +895,7 @@ namespace zenvara.sat.imprimir
             {
                 try
                 {
-                    gfx.DrawImage(QRCodeCanc, new Point(13, (int)YPosicao_vertical(printFont_P) + 3));
+                    gfx.DrawImage(QRCodeCanc, new Point((int)UnidadeMono.Mm(13), (int)YPosicao_vertical(printFont_P) + (int)UnidadeMono.Mm(3)));
                     double h = (((double)QRCodeCanc.Height / (double)58) * 15);
                     imageHeight = (int)Math.Round(h) + 3;
                 }
@@ -913,7 +913,7 @@ namespace zenvara.sat.imprimir
         public string LinhaCentral(string valor, Font f)
         {
             gfx.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-            SizeF fontSize = gfx.MeasureString("a", f, new PointF(0, 0), StringFormat.GenericTypographic);
+            SizeF fontSize = UnidadeMono.Tamanho(gfx, "a", f, gfx.MeasureString("a", f, new PointF(0, 0), StringFormat.GenericTypographic));
 
             float pagewidth_in = (float)75.0;
 
@@ -939,7 +939,7 @@ namespace zenvara.sat.imprimir
         private string LinhaTotais(string pag, string valor, Font f)
         {
             gfx.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
-            SizeF fontSize = gfx.MeasureString("a", f, new PointF(0, 0), StringFormat.GenericTypographic);
+            SizeF fontSize = UnidadeMono.Tamanho(gfx, "a", f, gfx.MeasureString("a", f, new PointF(0, 0), StringFormat.GenericTypographic));
 
             float pagewidth_in = (float)74.0;
 
@@ -957,7 +957,7 @@ namespace zenvara.sat.imprimir
         {
             SizeF fontSize = gfx.MeasureString(texto, f, new PointF(0, 0), new StringFormat(StringFormatFlags.MeasureTrailingSpaces));
 
-            return fontSize;
+            return UnidadeMono.Tamanho(gfx, texto, f, fontSize);
         }
 
         private float PapelWidth
@@ -1021,7 +1021,7 @@ namespace zenvara.sat.imprimir
             // Returns the right edge of the text, plus 1, truncated to an integer in the current
             // page unit. During printing that unit is millimetres, which is what the 73/74/75
             // checks rely on.
-            return (int)(rect.Right + 1.0f);
+            return (int)(UnidadeMono.Largura(gfx, text, font, rect.Right) + 1.0f);
         }
 
         internal void AddBarrasCanc(Image image)
