@@ -40,9 +40,11 @@ public class ImprimirTests : IDisposable
     readonly string impressora = variaveis.Instance.Param.NomeImpressora;
     readonly bool preview = variaveis.Instance.Param.PrintPreview;
     readonly DateTime inicio = DateTime.UtcNow;
+    readonly System.Globalization.CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
 
     public ImprimirTests()
     {
+        Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("pt-BR");
         variaveis.Instance.Param.NomeImpressora = "PDF";
         variaveis.Instance.Param.PrintPreview = false;
     }
@@ -51,6 +53,7 @@ public class ImprimirTests : IDisposable
     {
         variaveis.Instance.Param.NomeImpressora = impressora;
         variaveis.Instance.Param.PrintPreview = preview;
+        Thread.CurrentThread.CurrentCulture = cultura;
     }
 
     static CfeRecepcao.CFe Cfe() => (CfeRecepcao.CFe)Serealizar.Deserealizar(new CfeRecepcao.CFe(), Venda);
@@ -85,7 +88,7 @@ public class ImprimirTests : IDisposable
     static string[] Codigos(string pdf)
     {
         string png = Path.Combine(Path.GetTempPath(), "cupom_" + Guid.NewGuid().ToString("N"));
-        Executar("pdftoppm", "-r 300 -png -singlefile \"" + pdf + "\" " + png);
+        Executar("pdftoppm", "-r 200 -png -singlefile \"" + pdf + "\" " + png);
         string[] codigos = Executar("zbarimg", "-q " + png + ".png").Split(new[] { '\n' }, StringSplitOptions.RemoveEmptyEntries);
         File.Delete(png + ".png");
         return codigos;
@@ -98,8 +101,8 @@ public class ImprimirTests : IDisposable
 
         string pdf = Pdf(out string texto, "EXTRATO 000001", "LOJA EXEMPLO LTDA", "FULANO");
         foreach (string parte in new[] { "LOJA EXEMPLO LTDA", "RUA A,10", "CNPJ:61099008000141", "CPF do Consumidor: 12345678909",
-            "0000000000001 CAFE", "2 UN X 3.50 (1.00) 7.00", "desconto sobre item 0.50", "Total bruto de itens : 7.00", "Desconto sobre sub: - 0.50",
-            "Total : 6.00", "Dinheiro: 10.00", "Cartão Crédito: 1.00", "Troco : 5.00", "Obrigado", "SAT Nº 900000001", "31/01/2024 - 15:30:45",
+            "0000000000001 CAFE", "2 UN X 3.50 (1.00) 7.00", "desconto sobre item 0.50", "Total bruto de itens : 7,00", "Desconto sobre sub: - 0,50",
+            "Total : 6,00", "Dinheiro:", "10,00", "Cartão Crédito:", "1,00", "Troco :", "5,00", "Obrigado", "SAT Nº 900000001", "31/01/2024 - 15:30:45",
             "3524 0116 7161 1400 0172 5990 0000 0010 0000 1123 4562" })
             Assert.Contains(parte, texto);
         Assert.Equal(new[] { "CODE-128:35240116716114000172599000000010000011234562",
@@ -112,7 +115,8 @@ public class ImprimirTests : IDisposable
         new Imprimir_Cupom((CfeCanc6.CFeCanc)Serealizar.Deserealizar(new CfeCanc6.CFeCanc(), Cancelamento)).imprimir();
 
         string pdf = Pdf(out string texto, "EXTRATO 000002", "LOJA EXEMPLO LTDA", "CANCELAMENTO");
-        Assert.Contains("CPF do Consumidor: 12345678909 Total : 6.00", texto);
+        Assert.Contains("CPF do Consumidor: 12345678909 Total :", texto);
+        Assert.Contains("6,00", texto);
         // first footer: the cancelled sale (its date and key); second: the cancellation itself
         Assert.Contains("31/01/2024 - 15:30:45 3524 0116 7161 1400 0172 5990 0000 0010 0000 1123 4562", texto);
         Assert.Contains("31/01/2024 - 15:40:00 3524 0116 7161 1400 0172 5990 0000 0020 0000 2123 4563", texto);

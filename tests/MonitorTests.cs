@@ -19,6 +19,7 @@ public class MonitorTests : IDisposable
     private readonly string estado = Path.Combine(Path.GetTempPath(), "sat_monitor_" + Guid.NewGuid().ToString("N") + ".txt");
     private readonly string cAtivacao = variaveis.Instance.Param.cAtivacao;
     private readonly string impressora = variaveis.Instance.Param.NomeImpressora;
+    private readonly CultureInfo cultura = Thread.CurrentThread.CurrentCulture;
 
     public MonitorTests()
     {
@@ -35,6 +36,7 @@ public class MonitorTests : IDisposable
     {
         variaveis.Instance.Param.cAtivacao = cAtivacao;
         variaveis.Instance.Param.NomeImpressora = impressora;
+        Thread.CurrentThread.CurrentCulture = cultura;
         foreach (string f in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(estado) + "*"))
             File.Delete(f);
         Environment.SetEnvironmentVariable("SAT_ESTADO", null);
