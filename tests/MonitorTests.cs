@@ -189,9 +189,14 @@ public class MonitorTests : IDisposable
     }
 
     [Fact]
-    public void Reimpressao_ListaTotalizaEReimprime()
+    public void Reimpressao_OrganizaListaTotalizaReimprimeECorta()
     {
         string chave = Vender(12.50m);
+        // left by an earlier version outside the month's Autorizado folder
+        variaveis.Instance.Param.UltimoCFe = chave;
+        string salvo = SatIO.FileName(Tipos.Funcao.CfeRet);
+        File.Move(salvo, Path.Combine(SatIO.GetLocal(Tipos.Funcao.Cfe), chave + ".xml"));
+        variaveis.Instance.Param.CortePapel = "27,109";
         using (FrmImpressao frm = new FrmImpressao(FrmImpressao.TpTela.Reimpressao))
         {
             frm.Show();
@@ -204,9 +209,11 @@ public class MonitorTests : IDisposable
             dgv.CurrentCell = row.Cells["nCF"];
             int antes = PdfsImpressos();
             Clicar(Campo<Button>(frm, "btnImprimir"));
-            for (int i = 0; i < 40 && PdfsImpressos() == antes; i++) Thread.Sleep(500);
-            Assert.True(PdfsImpressos() > antes);
+            for (int i = 0; i < 40 && PdfsImpressos() < antes + 2; i++) Thread.Sleep(500);
+            Assert.True(PdfsImpressos() >= antes + 2);
+            Assert.True(File.Exists(salvo));
         }
+        variaveis.Instance.Param.CortePapel = string.Empty;
     }
 
     [Fact]
