@@ -14,8 +14,9 @@ namespace TxtToCfe
     {
         public List<string> Gerar(string chave)
         {
+            CfeRecepcao.CFe cfe = SAT.CarregarSalvo<CfeRecepcao.CFe>(chave, Funcao.CfeRet);
+            // o pedido de cancelamento é gravado com o nome da chave
             variaveis.Instance.UltimoCFe = chave;
-            CfeRecepcao.CFe cfe = (CfeRecepcao.CFe)Serealizar.Deserealizar<CfeRecepcao.CFe>(new CfeRecepcao.CFe(), SatIO.LoadFileXML(SatIO.FileName(Funcao.CfeRet)).OuterXml);
 
             CancelarHelper helper = new CancelarHelper(cfe.infCFe.Id,
                                                        cfe.infCFe.dest == null ? string.Empty : cfe.infCFe.dest.Item,

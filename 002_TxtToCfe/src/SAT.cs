@@ -26,25 +26,10 @@ namespace TxtToCfe
         public static void ReImpressao(string arquivo, bool bCanc)
         {
             string nome = arquivo.Replace(".xml", "");
-            string ultimoCFe = variaveis.Instance.UltimoCFe;
-            try
-            {
-                variaveis.Instance.UltimoCFe = nome;
-                if (bCanc)
-                {
-                    CfeCanc6.CFeCanc canc = (CfeCanc6.CFeCanc)Serealizar.Deserealizar<CfeCanc6.CFeCanc>(new CfeCanc6.CFeCanc(), SatIO.LoadFileXML(SatIO.FileName(Funcao.CfeCancRet)).OuterXml);
-                    new Imprimir_Cupom(canc).imprimir();
-                }
-                else
-                {
-                    CfeRecepcao.CFe cfe = (CfeRecepcao.CFe)Serealizar.Deserealizar<CfeRecepcao.CFe>(new CfeRecepcao.CFe(), SatIO.LoadFileXML(SatIO.FileName(Funcao.CfeRet)).OuterXml);
-                    new Imprimir_Cupom(cfe).imprimir();
-                }
-            }
-            finally
-            {
-                variaveis.Instance.UltimoCFe = ultimoCFe;
-            }
+            if (bCanc)
+                new Imprimir_Cupom(CarregarSalvo<CfeCanc6.CFeCanc>(nome, Funcao.CfeCancRet)).imprimir();
+            else
+                new Imprimir_Cupom(CarregarSalvo<CfeRecepcao.CFe>(nome, Funcao.CfeRet)).imprimir();
         }
 
         /// <summary>
@@ -67,12 +52,20 @@ namespace TxtToCfe
         /// </summary>
         public static string GetChaveAutorizadoOfCancelado(string chaveCancelado)
         {
+            return CarregarSalvo<CfeCanc6.CFeCanc>(chaveCancelado, Funcao.CfeCancRet).infCFe.chCanc.Replace("CFe", "AD");
+        }
+
+        /// <summary>
+        /// Lê o cupom salvo com o nome dado ("AD…"/"ADC…"), na pasta do mês da própria chave;
+        /// UltimoCFe volta ao que era.
+        /// </summary>
+        internal static T CarregarSalvo<T>(string nome, Funcao funcao) where T : new()
+        {
             string ultimoCFe = variaveis.Instance.UltimoCFe;
             try
             {
-                variaveis.Instance.UltimoCFe = chaveCancelado;
-                CfeCanc6.CFeCanc canc = (CfeCanc6.CFeCanc)Serealizar.Deserealizar<CfeCanc6.CFeCanc>(new CfeCanc6.CFeCanc(), SatIO.LoadFileXML(SatIO.FileName(Funcao.CfeCancRet)).OuterXml);
-                return canc.infCFe.chCanc.Replace("CFe", "AD");
+                variaveis.Instance.UltimoCFe = nome;
+                return (T)Serealizar.Deserealizar<T>(new T(), SatIO.LoadFileXML(SatIO.FileName(funcao)).OuterXml);
             }
             finally
             {
