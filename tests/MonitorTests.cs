@@ -236,4 +236,30 @@ public class MonitorTests : IDisposable
             Assert.Equal("Cancelado", dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Arquivo"].Value.ToString() == chave + ".xml").Cells["CNPJ"].Value);
         }
     }
+
+    [Fact]
+    public void Cancelamento_RecusadoNaoDeixaCupomNovoNasListas()
+    {
+        Func<List<string>> listar = () =>
+        {
+            using (FrmImpressao frm = new FrmImpressao(FrmImpressao.TpTela.Reimpressao))
+            {
+                frm.Show();
+                return Campo<DataGridView>(frm, "dgv_Cfes").Rows.Cast<DataGridViewRow>().Select(r => r.Cells["Arquivo"].Value + " " + r.Cells["Total"].Value).ToList();
+            }
+        };
+        string chave = Vender(4.00m);
+        Vender(5.00m);
+        variaveis.Instance.Param.UltimoCFe = chave;
+        string autorizado = SatIO.GetLocal(Tipos.Funcao.CfeRet);
+        List<string> lista = listar();
+        string[] antes = Directory.GetFiles(autorizado, "AD*.xml").OrderBy(f => f).ToArray();
+
+        // the device cancels only its last sale
+        List<string> ret = new TxtToCfe.Cancelamento().Gerar(chave);
+        Assert.Contains("Confirma|0", ret);
+
+        Assert.Equal(lista, listar());
+        Assert.Equal(antes, Directory.GetFiles(autorizado, "AD*.xml").OrderBy(f => f));
+    }
 }

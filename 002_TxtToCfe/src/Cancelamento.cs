@@ -15,8 +15,8 @@ namespace TxtToCfe
         public List<string> Gerar(string chave)
         {
             CfeRecepcao.CFe cfe = SAT.CarregarSalvo<CfeRecepcao.CFe>(chave, Funcao.CfeRet);
-            // o pedido de cancelamento é gravado com o nome da chave
-            variaveis.Instance.UltimoCFe = chave;
+            // o pedido de cancelamento é gravado com o nome da chave do CF-e (CFe<chave>), como no TXT
+            variaveis.Instance.UltimoCFe = cfe.infCFe.Id;
 
             CancelarHelper helper = new CancelarHelper(cfe.infCFe.Id,
                                                        cfe.infCFe.dest == null ? string.Empty : cfe.infCFe.dest.Item,
