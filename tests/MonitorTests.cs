@@ -173,7 +173,21 @@ public class MonitorTests : IDisposable
             frm.Show();
             Assert.Equal("10000", Campo<Label>(frm, "lblEEEEE").Text);
             Assert.Equal("900000001", Campo<Label>(frm, "lblNSerie").Text);
-            Assert.Equal(2, Campo<System.Windows.Forms.DataVisualization.Charting.Chart>(frm, "chart1").Series[0].Points.Count);
+            var grafico = Campo<System.Windows.Forms.DataVisualization.Charting.Chart>(frm, "chart1");
+            Assert.Equal(2, grafico.Series[0].Points.Count);
+            // the slices are drawn in colours, not in the grey of the background
+            using (Bitmap bmp = new Bitmap(grafico.Width, grafico.Height))
+            {
+                grafico.DrawToBitmap(bmp, new Rectangle(0, 0, bmp.Width, bmp.Height));
+                var cores = new HashSet<int>();
+                for (int x = 0; x < bmp.Width; x++)
+                    for (int y = 0; y < bmp.Height; y++)
+                    {
+                        Color c = bmp.GetPixel(x, y);
+                        if (Math.Max(c.R, Math.Max(c.G, c.B)) - Math.Min(c.R, Math.Min(c.G, c.B)) > 80) cores.Add(c.ToArgb());
+                    }
+                Assert.True(cores.Count >= 2);
+            }
             Clicar(Campo<PictureBox>(frm, "btnClose_picBox"));
             Assert.False(frm.Visible);
         }
@@ -212,6 +226,19 @@ public class MonitorTests : IDisposable
             for (int i = 0; i < 40 && PdfsImpressos() < antes + 2; i++) Thread.Sleep(500);
             Assert.True(PdfsImpressos() >= antes + 2);
             Assert.True(File.Exists(salvo));
+
+            // cancelling is not offered outside the 30-minute view
+            CheckBox cancelados = Campo<CheckBox>(frm, "txtCancelamento_chk");
+            Responder(() => { cancelados.Checked = true; cancelados.Checked = false; }, "OK");
+            Assert.False(Campo<Button>(frm, "btnCancelarCFe").Visible);
+
+            // a date picked in the "Data" view reloads the list
+            Campo<ComboBox>(frm, "txtBuscar_cbo").SelectedIndex = 1;
+            DateTimePicker data = Campo<DateTimePicker>(frm, "txtInicio_dtp");
+            Responder(() => data.Value = DateTime.Today.AddYears(-1), "OK");
+            Assert.Equal("0.00", Campo<Label>(frm, "lblTotalEmitido").Text);
+            Responder(() => data.Value = DateTime.Today, "OK");
+            Assert.Contains(dgv.Rows.Cast<DataGridViewRow>(), r => r.Cells["Arquivo"].Value.ToString() == chave + ".xml");
         }
         variaveis.Instance.Param.CortePapel = string.Empty;
     }
@@ -227,6 +254,8 @@ public class MonitorTests : IDisposable
             dgv.CurrentCell = dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Arquivo"].Value.ToString() == chave + ".xml").Cells["nCF"];
             List<string> msgs = Responder(() => Clicar(Campo<Button>(frm, "btnCancelarCFe")), "Yes");
             Assert.Contains(msgs, m => m.Contains("Confirma|1"));
+            // the list is reloaded, so the row is flagged and cannot be cancelled again
+            Assert.Equal("Cancelado", dgv.Rows.Cast<DataGridViewRow>().Single(r => r.Cells["Arquivo"].Value.ToString() == chave + ".xml").Cells["CNPJ"].Value);
         }
 
         using (FrmImpressao frm = new FrmImpressao(FrmImpressao.TpTela.Reimpressao))

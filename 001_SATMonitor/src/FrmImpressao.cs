@@ -68,7 +68,7 @@ namespace SATMonitor
 
         /// <summary>
         /// load gates reloads. It starts true, so the first index change loads once. After that it
-        /// stays false until SelectionChangeCommitted or the date KeyDown sets it again.
+        /// stays false until SelectionChangeCommitted or a new date sets it again.
         /// </summary>
         private void txtBuscar_cbo_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -157,7 +157,8 @@ namespace SATMonitor
             else
             {
                 btnImprimir.Visible = true;
-                btnCancelarCFe.Visible = true;
+                // The cancel button shows only where ControlarTela offers it.
+                ControlarTela();
                 lblTotalEmitido.Text = string.Format("{0:0.00}", dt.Compute("SUM(Total)", ""));
             }
 
@@ -448,8 +449,9 @@ namespace SATMonitor
 
                     this.Focus();
                     // Re-runs ControlarTela and re-arms load so the next combo change reloads the
-                    // list.
+                    // list, then reloads it so the cancelled row is flagged.
                     txtBuscar_cbo_SelectionChangeCommitted(null, null);
+                    Carregar();
                     this.Refresh();
 
                     string retorno;
@@ -479,7 +481,7 @@ namespace SATMonitor
         {
         }
 
-        private void txtInicio_dtp_KeyDown(object sender, KeyEventArgs e)
+        private void txtInicio_dtp_ValueChanged(object sender, EventArgs e)
         {
             // dataInicio holds DateTime.Now from the last load, time included, not the picked
             // date.
@@ -552,12 +554,13 @@ namespace SATMonitor
         private void dgv_Cfes_SelectionChanged(object sender, EventArgs e)
         {
             string msg = string.Empty;
-            // A null CurrentRow shows a prompt. A row flagged Cancelado disables the cancel
-            // button.
+            // A null CurrentRow shows a prompt, unless a reload cleared it while the grid had no
+            // focus. A row flagged Cancelado disables the cancel button.
             if (dgv_Cfes.CurrentRow == null)
             {
                 msg = "É necessário selecionar um cupom para ser cancelado!";
-                MessageBox.Show(msg, "Cancelar CFe", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                if (dgv_Cfes.Focused)
+                    MessageBox.Show(msg, "Cancelar CFe", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
             else
                 if (dgv_Cfes.Rows[dgv_Cfes.CurrentRow.Index].Cells["CNPJ"].Value.ToString().Equals("Cancelado"))
@@ -705,7 +708,7 @@ namespace SATMonitor
             this.txtInicio_dtp.Name = "txtInicio_dtp";
             this.txtInicio_dtp.Size = new Size(118, 26);
             this.txtInicio_dtp.TabIndex = 5;
-            this.txtInicio_dtp.KeyDown += new KeyEventHandler(this.txtInicio_dtp_KeyDown);
+            this.txtInicio_dtp.ValueChanged += new EventHandler(this.txtInicio_dtp_ValueChanged);
             this.txtInicio_dtp.Validated += new EventHandler(this.txtInicio_dtp_Validated);
             // 
             // label3

@@ -991,7 +991,7 @@ namespace SATMonitor
             this.chart1.Legends.Add(legend1);
             this.chart1.Location = new Point(360, 330);
             this.chart1.Name = "chart1";
-            this.chart1.Palette = ChartColorPalette.None;
+            this.chart1.Palette = ChartColorPalette.BrightPastel;
             series1.ChartArea = "ChartArea1";
             series1.ChartType = SeriesChartType.Doughnut;
             series1.Color = SystemColors.Control;

@@ -14,8 +14,8 @@ namespace System.Windows.Forms.DataVisualization.Charting
 {
     public enum SeriesChartType { Doughnut }
 
-    /// <summary>None: no palette; the slices are shades of the series' Color.</summary>
-    public enum ChartColorPalette { None }
+    /// <summary>None: no palette, every slice takes the series' Color; BrightPastel: a colour a slice.</summary>
+    public enum ChartColorPalette { None, BrightPastel }
 
     public enum TextAntiAliasingQuality { Normal }
 
@@ -197,15 +197,20 @@ namespace System.Windows.Forms.DataVisualization.Charting
             }
         }
 
-        /// <summary>
-        /// With no palette every slice takes the series' Color, each one a shade darker than the
-        /// one before, so that slices of one colour stay apart.
-        /// </summary>
-        private static Color CorFatia(Series serie, int indice)
+        private static readonly Color[] BrightPastel =
         {
-            Color cor = serie.Color.IsEmpty ? Color.Gray : serie.Color;
-            int n = Math.Max(2, serie.Points.Count);
-            return Escurecer(cor, 0.2 + 0.4 * indice / (n - 1));
+            Color.FromArgb(65, 140, 240), Color.FromArgb(252, 180, 65), Color.FromArgb(224, 64, 10), Color.FromArgb(5, 100, 146)
+        };
+
+        /// <summary>
+        /// A palette gives each slice its next colour; with no palette every slice takes the
+        /// series' Color.
+        /// </summary>
+        private Color CorFatia(Series serie, int indice)
+        {
+            if (Palette == ChartColorPalette.BrightPastel)
+                return BrightPastel[indice % BrightPastel.Length];
+            return serie.Color.IsEmpty ? Color.Gray : serie.Color;
         }
 
         private static Color Escurecer(Color cor, double fator)
