@@ -105,15 +105,13 @@ public class DadosTests : IDisposable
         h.PIS(h.PISNT("04"));
         h.COFINS(h.COFINSNT("04"));
         h.SetProdToList();
-        h.Prod("LEITE INTEGRAL 1L", 4.39M, 3, "UN", "7891000100035", "5102", 1003, "A", "04012010", 0);
+        h.Prod("LEITE INTEGRAL 1L", 4.39M, 3, "UN", "7891000100035", "5102", 1003, "A", "04012010", -2.00M);
         h.GetProd().prod.vDesc = "0.17";
         h.ICMS(h.ICMS00("00", "0", 7));
         h.PIS(h.PISAliq("01", 1.65M, 13.00M, 0.21M));
         h.COFINS(h.COFINSAliq("01", 7.6M, 13.00M, 0.99M));
         h.SetProdToList();
         h.SetTotal("0.07", 5.40M);
-        // SetTotal never writes a subtotal discount (see its comment); the caller sets it.
-        h.cfe.infCFe.total.DescAcrEntr = new CfeSAT.CFeInfCFeTotalDescAcrEntr { Item = "2.00", ItemElementName = CfeSAT.ItemChoiceType1.vDescSubtot };
         h.SetPagamento(0, 1, 40.00M);
         h.SetPagamento(1, 3, 20.00M);
 
@@ -122,6 +120,31 @@ public class DadosTests : IDisposable
         Assert.Equal("06000", arrRet[1]);
         Assert.Equal("51.90", arrRet[9]);
         Assert.Contains("<vTroco>8.10</vTroco>", Funcoes.Base64ToASCII(arrRet[6]));
+        Assert.DoesNotContain("<vItem12741>", h.GetXML());   // no approximate tax was given
+        Assert.IsType<CfeSAT.CFeInfCFeDetImpostoPISPISSN>(h.PISSN("49"));
+
+        // a helper around a CFe that already has items numbers the next one after them
+        VendaHelper mais = new VendaHelper(h.cfe);
+        mais.Prod("ACUCAR 1KG", 3.00M, 1, "UN", "7891000100042", "5102", 1004, "A", "17019900", 0);
+        mais.SetProdToList();
+        Assert.Equal(new[] { "1", "2", "3", "4" }, h.cfe.infCFe.det.Select(d => d.nItem));
+    }
+
+    [Fact]
+    public void VendaHelperTxtLeArquivoEItemSemVItem12741()
+    {
+        // the second item has no vItem12741 record before its ICMS record
+        string arquivo = Path.Combine(pasta, "venda.txt");
+        File.WriteAllText(arquivo, VendaTxt.Replace("vItem12741|1.90\n", ""));
+        CfeSAT.CFe cfe = new VendaHelperTxt(arquivo).GerarCfeSAT();
+        Assert.IsType<CfeSAT.CFeInfCFeDetImpostoICMSICMS40>(((CfeSAT.CFeInfCFeDetImpostoICMS)cfe.infCFe.det[1].imposto.Item).Item);
+        // the file is closed once read
+        using (new FileStream(arquivo, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
+
+        // built twice from the same lines, the sale keeps its own two payments
+        VendaHelperTxt h = new VendaHelperTxt(Linhas(VendaTxt));
+        h.GerarCfeSAT();
+        Assert.Equal(2, h.GerarCfeSAT().infCFe.pgto.Length);
     }
 
     [Fact]
@@ -190,6 +213,12 @@ public class DadosTests : IDisposable
 
             Assert.False(timer.Enabled);   // the dialog was shown and answered
             Assert.Equal(new[] { "IDENTIFICA|1", "Confirma|0", "nSessao|000123", "EEEEE|06000", "CCCC|0000", "Msg|Emitido com sucesso" }, ret);
+
+            // with no mail server listening the reply still comes back
+            variaveis.Instance.Emails.Porta = 2599;
+            timer.Start();
+            Assert.Equal(ret, new Venda(new VendaHelperTxt(Linhas(VendaTxt)).GerarCfeSAT()).RetornoCancel(new[] { "000123", "06000", "0000", "Emitido com sucesso" }));
+            Assert.False(timer.Enabled);
         }
         finally
         {

@@ -57,18 +57,19 @@ namespace zenvara.sat.dados
         }
 
         /// <summary>
-        /// When no list of lines was given, the file reader is used. The reader is dropped without
-        /// being disposed, so a second call after reading the file would fail on a null reader.
+        /// When no list of lines was given, the file reader is used. The reader is closed and
+        /// dropped, so a second call after reading the file would fail on a null reader.
         /// </summary>
         public CFeCanc GerarCancSAT()
         {
             string rowAtual;
             if (rows == null)
             {
-                while ((rowAtual = reader.ReadLine()) != null)
-                {
-                    RowTest(Split(rowAtual));
-                }
+                using (reader)
+                    while ((rowAtual = reader.ReadLine()) != null)
+                    {
+                        RowTest(Split(rowAtual));
+                    }
             }
             else
             {

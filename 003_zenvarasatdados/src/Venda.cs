@@ -114,7 +114,7 @@ namespace zenvara.sat.dados
                 {
                     msg = string.Join("|", arrRet),
                     operacao = Operacao.EnviarDadosVenda,
-                    status = Status.Sucesso
+                    status = Status.Erro
                 });
 
             List<string> list = new List<string>();
@@ -168,8 +168,14 @@ namespace zenvara.sat.dados
                     break;
             }
             // The alert check runs after the reply list is complete, so the dialog and the e-mail
-            // cannot change what is returned.
-            GravarLogAlerta(arrRet);
+            // cannot change what is returned, not even when the status query or the e-mail fails.
+            try
+            {
+                GravarLogAlerta(arrRet);
+            }
+            catch
+            {
+            }
             return list;
         }
 
@@ -307,7 +313,7 @@ namespace zenvara.sat.dados
                 {
                     msg = validador.RetornoString,
                     operacao = Operacao.EnviarDadosVenda,
-                    status = Status.Sucesso
+                    status = Status.Erro
                 });
             this.rowsError = new List<string>();
             this.rowsError.Add("IDENTIFICA|" + variaveis.Instance.nControle);

@@ -37,8 +37,8 @@ namespace zenvara.sat.dados
 
         /// <summary>
         /// Only the constructor without arguments zeroes the running totals. Here they keep their
-        /// default of 0 as well. The prods list is left null, so nItem numbering restarts at 1 even
-        /// when the CFe passed in already has items.
+        /// default of 0 as well. The prods list is left null; SetProdToList rebuilds it from det,
+        /// so nItem numbering goes on after the items the CFe passed in already has.
         /// </summary>
         public VendaHelper(CFe cfe)
         {
@@ -102,9 +102,7 @@ namespace zenvara.sat.dados
         /// Domínio: [N – NÃO; S - SIM]</param>
         public void SetEmi(string doc, string ie, string im, string indRatISSQN)
         {
-            // There is no InstanceInfCFe call here, so infCFe must already exist. That means
-            // SetDest, SetEntrega, SetTotal or setIde must run first, or the constructor must have
-            // been given a CFe that already has infCFe.
+            InstanceInfCFe();
             this.cfe.infCFe.emit = new CFeInfCFeEmit();
             this.cfe.infCFe.emit.CNPJ = doc;
             this.cfe.infCFe.emit.IE = ie;
@@ -136,15 +134,14 @@ namespace zenvara.sat.dados
             if (prods == null)
                 prods = new List<CFeInfCFeDet>();
 
-            // The item number is taken from the count of this helper's own list before it is
-            // refreshed from det. So the first item is "1", the second "2", and so on. If det was
-            // filled elsewhere, for example by the VendaHelper(CFe) constructor, this count starts
-            // at 0 and nItem can repeat numbers already in det.
-            prod.nItem = (prods.Count + 1).ToString();
             // The existing det array is the source of truth. The list is rebuilt from it, so items
             // added straight to det are kept and the new item is appended after them.
             if (this.cfe.infCFe.det != null)
                 prods = this.cfe.infCFe.det.ToList();
+            // The item number follows the items already in det. So the first item is "1", the
+            // second "2", and so on, also when det was filled elsewhere, for example by the
+            // VendaHelper(CFe) constructor.
+            prod.nItem = (prods.Count + 1).ToString();
             prods.Add(prod);
             this.cfe.infCFe.det = prods.ToArray();
             // Clearing prod means the next Prod, ICMS, PIS or COFINS call starts a new item. Tax
@@ -191,6 +188,12 @@ namespace zenvara.sat.dados
             this.prod.prod.uCom = uCom;
             this.prod.prod.vUnCom = Funcoes.DecToStr(vUnCom, 2);
             this.prod.prod.xProd = xProd;
+            // A positive value is a surcharge and a negative one a discount; SetTotal writes their
+            // totals.
+            if (vAcrDesc > decimal.Zero)
+                vTotAcr += vAcrDesc;
+            else
+                vTotDesc += vAcrDesc;
         }
 
         #region PRODUTOS_IMPOSTO
@@ -316,9 +319,9 @@ namespace zenvara.sat.dados
             {
                 lst.Add(ItemsChoiceType2.qBCProd);
                 lst.Add(ItemsChoiceType2.vAliqProd);
-                // Both quantity values are formatted here with 2 decimals.
-                lst2.Add(Funcoes.DecToStr(qBCProd, 2));
-                lst2.Add(Funcoes.DecToStr(vAliqProd, 2));
+                // Both quantity values are formatted here with 4 decimals, as in COFINSQtde.
+                lst2.Add(Funcoes.DecToStr(qBCProd, 4));
+                lst2.Add(Funcoes.DecToStr(vAliqProd, 4));
             }
             else
                 throw new Exception("Falta valor em algum imposto!");
@@ -500,8 +503,7 @@ namespace zenvara.sat.dados
         /// <returns></returns>
         public object PISSN(string cst)
         {
-            // This builds the same NT type as PISNT, not a separate Simples Nacional type.
-            CFeInfCFeDetImpostoPISPISNT obj = new CFeInfCFeDetImpostoPISPISNT();
+            CFeInfCFeDetImpostoPISPISSN obj = new CFeInfCFeDetImpostoPISPISSN();
             obj.CST = cst;
             return obj;
         }
@@ -523,9 +525,6 @@ namespace zenvara.sat.dados
             CFeInfCFeDetImpostoICMS obj = new CFeInfCFeDetImpostoICMS();
             obj.Item = valor;
             this.prod.imposto.Item = obj;
-            // Every item that passes through here gets the fixed approximate tax value "10.00",
-            // whatever values it was given.
-            this.prod.imposto.vItem12741 = "10.00";
         }
 
         /// <summary>
@@ -642,10 +641,10 @@ namespace zenvara.sat.dados
         /// cAdmC is written only when it is positive, so 0 or less leaves out the card
         /// administrator. Codes are zero-padded: cAdmC 5 becomes "005" and cMP 3 becomes "03". Each
         /// call appends one payment to the existing pgto array, and repeated calls are not merged.
-        /// infCFe must already exist.
         /// </summary>
         public void SetPagamento(int cAdmC, int cMP, decimal vMP)
         {
+            InstanceInfCFe();
             CFeInfCFeMP pgto = new CFeInfCFeMP();
             if (cAdmC > 0)
                 pgto.cAdmC = cAdmC.ToString().PadLeft(3, '0');
@@ -687,21 +686,21 @@ namespace zenvara.sat.dados
             InstanceInfCFe();
             if (this.cfe.infCFe.total == null)
                 this.cfe.infCFe.total = new CFeInfCFeTotal();
-            // vTotAcr and vTotDesc start at zero and nothing in this class changes them. As a
-            // result, DescAcrEntr stays null unless those fields are set some other way.
+            // vTotAcr and vTotDesc add up the vAcrDesc given to Prod. With none, DescAcrEntr
+            // stays null.
             if (vTotAcr > decimal.Zero)
             {
                 cfe.infCFe.total.DescAcrEntr = new CFeInfCFeTotalDescAcrEntr();
                 this.cfe.infCFe.total.DescAcrEntr.Item = Funcoes.DecToStr(vTotAcr, 2);
                 this.cfe.infCFe.total.DescAcrEntr.ItemElementName = ItemChoiceType1.vAcresSubtot;
             }
-            // A discount is only written when vTotDesc is negative. If both the surcharge and the
-            // discount apply, this block replaces the DescAcrEntr set above, so only one of
-            // vAcresSubtot and vDescSubtot ever reaches the XML.
+            // A discount is only written when vTotDesc is negative, and written as its amount. If
+            // both the surcharge and the discount apply, this block replaces the DescAcrEntr set
+            // above, so only one of vAcresSubtot and vDescSubtot ever reaches the XML.
             if (vTotDesc < decimal.Zero)
             {
                 cfe.infCFe.total.DescAcrEntr = new CFeInfCFeTotalDescAcrEntr();
-                this.cfe.infCFe.total.DescAcrEntr.Item = Funcoes.DecToStr(vTotDesc, 2);
+                this.cfe.infCFe.total.DescAcrEntr.Item = Funcoes.DecToStr(-vTotDesc, 2);
                 this.cfe.infCFe.total.DescAcrEntr.ItemElementName = ItemChoiceType1.vDescSubtot;
             }
             // The approximate tax total is always written with 2 decimals and is not computed from

@@ -56,6 +56,7 @@ namespace zenvara.sat.dados
     {
       oCfe = new CFe();
       lstDetProd = new List<CFeInfCFeDet>();
+      lstPag = new List<CFeInfCFeMP>();
     }
     /// <summary>
     /// Resets the coupon and item list before reading, so each call builds from the file or lines
@@ -67,10 +68,11 @@ namespace zenvara.sat.dados
       if (rows == null)
       {
         string rowAtual;
-        while ((rowAtual = reader.ReadLine()) != null)
-        {
-          RowTest(Split(rowAtual));
-        }
+        using (reader)
+          while ((rowAtual = reader.ReadLine()) != null)
+          {
+            RowTest(Split(rowAtual));
+          }
       }
       else
       {
@@ -79,8 +81,8 @@ namespace zenvara.sat.dados
           RowTest(Split(rows[i]));
         }
       }
-      // The file reader is dropped after one pass, so a helper built from a path can produce the
-      // coupon only once.
+      // The file reader is closed and dropped after one pass, so a helper built from a path can
+      // produce the coupon only once.
       reader = null;
       return oCfe;
     }
@@ -488,8 +490,7 @@ namespace zenvara.sat.dados
       icms00.CST = campos[2].Trim().PadLeft(2, '0');
       icms00.pICMS = Funcoes.DecToStr(Funcoes.StrToDec(campos[3]), 2);
       icms.Item = icms00;
-      // Unlike the PIS and COFINS methods, this does not call InstanceImposto, so it relies on an
-      // imposto set up earlier for this item (for example by vItem12741).
+      InstanceImposto();
       detProd.imposto.Item = icms;
     }
     private void ICMS40(List<string> campos)
@@ -499,6 +500,7 @@ namespace zenvara.sat.dados
       icms40.Orig = campos[1].Trim();
       icms40.CST = campos[2].Trim().PadLeft(2, '0');
       icms.Item = icms40;
+      InstanceImposto();
       detProd.imposto.Item = icms;
     }
     private void ICMSSN102(List<string> campos)
@@ -508,6 +510,7 @@ namespace zenvara.sat.dados
       icmssn102.Orig = campos[1].Trim();
       icmssn102.CSOSN = campos[2].Trim();
       icms.Item = icmssn102;
+      InstanceImposto();
       detProd.imposto.Item = icms;
     }
     private void ICMSSN900(List<string> campos)
@@ -518,6 +521,7 @@ namespace zenvara.sat.dados
       icmssn900.CSOSN = campos[2].Trim();
       icmssn900.pICMS = Funcoes.DecToStr(Funcoes.StrToDec(campos[6]), 2);
       icms.Item = icmssn900;
+      InstanceImposto();
       detProd.imposto.Item = icms;
     }
     private void Cest(List<string> campos)
@@ -573,6 +577,7 @@ namespace zenvara.sat.dados
 
       iSSQN.indIncFisc = campos[7].ToString().Trim();
 
+      InstanceImposto();
       detProd.imposto.Item = iSSQN;
 
       // Checked after the ISSQN group is already set on the item; the emit record must come before
@@ -647,7 +652,7 @@ namespace zenvara.sat.dados
     {
       CFeInfCFeDetImpostoCOFINS cofins = new CFeInfCFeDetImpostoCOFINS();
       CFeInfCFeDetImpostoCOFINSCOFINSAliq cofinsAliq = new CFeInfCFeDetImpostoCOFINSCOFINSAliq();
-      cofinsAliq.CST = campos[1].PadLeft(0, '0');
+      cofinsAliq.CST = campos[1].Trim().PadLeft(2, '0');
       cofinsAliq.vBC = Funcoes.DecToStr(Funcoes.StrToDec(campos[2]), 2);
       cofinsAliq.pCOFINS = Funcoes.DecToStr(Funcoes.StrToDec(campos[3]), 4);
       cofins.Item = cofinsAliq;
@@ -686,6 +691,7 @@ namespace zenvara.sat.dados
       CFeInfCFeDetImpostoCOFINSCOFINSSN cofinssn = new CFeInfCFeDetImpostoCOFINSCOFINSSN();
       cofinssn.CST = campos[1].Trim();
       cofins.Item = cofinssn;
+      InstanceImposto();
       detProd.imposto.COFINS = cofins;
     }
     private void COFINSOutr(List<string> campos)
