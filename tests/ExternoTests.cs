@@ -78,6 +78,12 @@ public class ExternoTests : IDisposable
         string[] logs = Caixa.ExtrairLogs();
         Assert.Equal("15000", logs[1]);
         Assert.Contains("|BloquearSAT|16000", Encoding.UTF8.GetString(Convert.FromBase64String(logs[5])));
+
+        // option 1: the activation code itself
+        MethodInfo trocar = typeof(Caixa).Assembly.GetType("zenvara.sat.externo.ImportSATDLL").GetMethod("mTrocarCodigoDeAtivacao");
+        Assert.Equal("18000", ((string)trocar.Invoke(null, new object[] { Funcoes.GetSessao(), "12345678", "1", "87654321", "87654321" })).Split('|')[1]);
+        variaveis.Instance.Param.cAtivacao = "87654321";
+        Assert.Equal("16000", Caixa.BloquearSAT()[1]);
     }
 
     [Fact]

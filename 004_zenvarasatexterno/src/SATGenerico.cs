@@ -84,10 +84,10 @@ namespace zenvara.sat.externo
         private delegate IntPtr TesteFimAFim(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, [MarshalAs(UnmanagedType.LPStr)] string dadosVenda);
 
         /// <summary>
-        /// opcao is marshalled here as an LPStr string.
+        /// opcao is passed as an int, as the device library expects.
         /// </summary>
         [UnmanagedFunctionPointer(CallingConvention.StdCall)]
-        private delegate IntPtr TrocarCodigoDeAtivacao(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, [MarshalAs(UnmanagedType.LPStr)] string opcao, [MarshalAs(UnmanagedType.LPStr)] string novoCodigo, [MarshalAs(UnmanagedType.LPStr)] string confNovoCodigo);
+        private delegate IntPtr TrocarCodigoDeAtivacao(int numeroSessao, [MarshalAs(UnmanagedType.LPStr)] string codigoDeAtivacao, int opcao, [MarshalAs(UnmanagedType.LPStr)] string novoCodigo, [MarshalAs(UnmanagedType.LPStr)] string confNovoCodigo);
         #endregion
         #region IMPORTS
 
@@ -479,7 +479,7 @@ namespace zenvara.sat.externo
                 TrocarCodigoDeAtivacao trocar = (TrocarCodigoDeAtivacao)Marshal.GetDelegateForFunctionPointer(ip, typeof(TrocarCodigoDeAtivacao));
                 // novoCodigo and confNovoCodigo are forwarded separately. Any check that they
                 // match is left to the device library.
-                return Marshal.PtrToStringAnsi(trocar(int.Parse(nSessao), cAtivacao, opcao, novoCodigo, confNovoCodigo));
+                return Marshal.PtrToStringAnsi(trocar(int.Parse(nSessao), cAtivacao, int.Parse(opcao), novoCodigo, confNovoCodigo));
             }
             catch (Exception ex)
             {

@@ -881,11 +881,10 @@ EXPORT const char *ConsultarNumeroSessao(int numeroSessao, const char *codigoDeA
 }
 
 /* opcao is an int from GERSAT's import and a string from SATGenerico's delegate. */
-EXPORT const char *TrocarCodigoDeAtivacao(int numeroSessao, const char *codigoDeAtivacao, intptr_t opcao, const char *novoCodigo, const char *confNovoCodigo)
+EXPORT const char *TrocarCodigoDeAtivacao(int numeroSessao, const char *codigoDeAtivacao, int op, const char *novoCodigo, const char *confNovoCodigo)
 {
     Estado e;
     ler_estado(&e);
-    int op = (uint32_t)opcao <= 9 ? (int)(uint32_t)opcao : atoi((const char *)opcao);
     char *r = recusar(18, numeroSessao, codigoDeAtivacao, &e, 0);
     if (!r && (op < 1 || op > 2)) r = fmt("%06d|18002|Opção inválida||", numeroSessao);
     if (!r && (!novoCodigo || !confNovoCodigo || strcmp(novoCodigo, confNovoCodigo) || strlen(novoCodigo) < 8 || strlen(novoCodigo) >= sizeof e.codigo))
