@@ -155,7 +155,15 @@ public class ImprimirTests : IDisposable
         PrintPreviewDialog janela = Application.OpenForms.OfType<PrintPreviewDialog>().Single();
         Assert.True(janela.Visible);
         Assert.Equal("PDF", janela.Document.PrinterSettings.PrinterName);
+        for (int i = 0; i < 20; i++, Thread.Sleep(100)) Application.DoEvents();
+
+        // printed from the preview, the receipt starts at the top and keeps its codes
+        // Mono's preview keeps its own print controller on the document; Windows gives it back
+        janela.Document.PrintController = new System.Drawing.Printing.StandardPrintController();
+        janela.Document.Print();
         janela.Close();
+        string pdf = Pdf(out string texto, "EXTRATO 000001", "LOJA EXEMPLO LTDA");
+        Assert.Equal(2, Codigos(pdf).Length);
     }
 
     [Fact]
@@ -172,11 +180,43 @@ public class ImprimirTests : IDisposable
         ticket.AddLinhaSAT("SAT Nº " + cfe.infCFe.ide.nserieSAT);
         typeof(layout_cfePadrao).GetMethod("AddLinhaData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ticket, new object[] { "31/01/2024 - 15:30:45" });
         ticket.AddQRCode(Funcoes.QRCode("35240116716114000172599000000010000011234562"));
+        ticket.AddLinhaObs(new string('x', 60));
         ticket.PrintTicket("PDF");
 
         string pdf = Pdf(out string texto, "EXTRATO PADRAO 000001");
-        foreach (string parte in new[] { "LOJA EXEMPLO", "CPF do Consumidor: 12345678909", "1 0001 CAFE", "Total : 6.00", "Troco : 5.00", "SAT Nº 900000001" })
+        foreach (string parte in new[] { "LOJA EXEMPLO", "CPF do Consumidor: 12345678909", "1 0001 CAFE", "Total : 6.00", "Troco : 5.00", "SAT Nº 900000001",
+            new string('x', 50) + " " + new string('x', 10) })   // a note wider than the paper wraps
             Assert.Contains(parte, texto.Replace("-", ""));
         Assert.Contains("QR-Code:35240116716114000172599000000010000011234562", Codigos(pdf));
+
+        // the cancellation block goes below the bar code and the QR code of the cancelled sale
+        ticket = new layout_cfePadrao(true);
+        ticket.AddLinhaExtrato("EXTRATO PADRAO CANCELAMENTO");
+        ticket.AddLinhaSAT("SAT Nº " + cfe.infCFe.ide.nserieSAT);
+        ticket.AddBarras(Funcoes.Barras.ToBarras("35240116716114000172599000000010000011234562"));
+        ticket.AddQRCode(Funcoes.QRCode("35240116716114000172599000000010000011234562"));
+        foreach (string m in new[] { "AddLinhaData", "AddLinhaDataCanc" })
+            typeof(layout_cfePadrao).GetMethod(m, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(ticket, new object[] { "31/01/2024 - 15:40:00" });
+        ticket.PrintTicket("PDF");
+        Assert.Equal(2, Codigos(Pdf(out texto, "EXTRATO PADRAO CANCELAMENTO")).Length);
+    }
+
+    [Fact]
+    public void LinhaDeTotalQueCabeExataNaoRepeteOValor()
+    {
+        layout_cfe ticket = new layout_cfe(false);
+        BindingFlags bf = BindingFlags.Instance | BindingFlags.NonPublic;
+        using (System.Drawing.Bitmap bmp = new System.Drawing.Bitmap(10, 10))
+        using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bmp))
+        using (System.Drawing.Font f = new System.Drawing.Font("Tahoma", 8))
+        {
+            typeof(layout_cfe).GetField("gfx", bf).SetValue(ticket, g);
+            Func<string, int> largura = t => (int)typeof(layout_cfe).GetMethod("MeasureDisplayStringWidth", bf).Invoke(ticket, new object[] { t, f });
+            // a label whose line, padded to the paper, measures exactly 74 mm
+            string pag = Enumerable.Range(30, 60).Select(n => new string('x', n) + ":")
+                .First(p => largura(p + "".PadRight(74 - largura(p + "6,00"), ' ') + "6,00") == 74);
+            string linha = (string)typeof(layout_cfe).GetMethod("LinhaTotais", bf).Invoke(ticket, new object[] { pag, "6,00", f });
+            Assert.Single(Regex.Matches(linha, "6,00"));
+        }
     }
 }

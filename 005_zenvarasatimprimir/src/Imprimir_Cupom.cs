@@ -143,18 +143,17 @@ namespace zenvara.sat.imprimir
                 {
                     linha = emit.xFant.Trim();
                     // Names longer than 42 characters are split over two lines. The second part
-                    // starts at index 43 of the untrimmed text, so the character at index 42 is
-                    // not printed.
+                    // starts at index 42 of the untrimmed text.
                     if (linha.Length > 42)
                     {
                         linha = emit.xFant.Substring(0, 42);
                         ticket.AddLinhalinha_Cabecalho("<b>" + linha);
                         int tam = emit.xFant.Trim().Length - 42;
-                        if (tam > 43)
+                        if (tam > 42)
                             tam = 42;
-                        else if (tam + 43 > emit.xFant.Length)
-                            tam = emit.xFant.Length - 43;
-                        linha = emit.xFant.Substring(43, tam);
+                        else if (tam + 42 > emit.xFant.Length)
+                            tam = emit.xFant.Length - 42;
+                        linha = emit.xFant.Substring(42, tam);
                     }
                     ticket.AddLinhalinha_Cabecalho(linha);
                 }
@@ -165,17 +164,16 @@ namespace zenvara.sat.imprimir
                     linha = emit.xNome.Substring(0, 42);
                     ticket.AddLinhalinha_Cabecalho(linha);
                     int tam = emit.xNome.Trim().Length - 42;
-                    if (tam > 43)
+                    if (tam > 42)
                         tam = 42;
-                    else if (tam + 43 > emit.xNome.Length)
-                        tam = emit.xNome.Length - 43;
-                    linha = emit.xNome.Substring(43, tam);
+                    else if (tam + 42 > emit.xNome.Length)
+                        tam = emit.xNome.Length - 42;
+                    linha = emit.xNome.Substring(42, tam);
                 }
                 ticket.AddLinhalinha_Cabecalho(linha);
 
-                // Street and number are joined with no separator here, unlike the sale header,
-                // which puts a comma between them.
-                linha = emit.enderEmit.xLgr.Trim() + emit.enderEmit.nro.Trim();
+                // Street and number are joined with a comma, as in the sale header.
+                linha = emit.enderEmit.xLgr.Trim() + "," + emit.enderEmit.nro.Trim();
                 if (linha.Length > 42)
                     linha = linha.Substring(0, 42);
                 ticket.AddLinhalinha_Cabecalho(linha);
@@ -263,7 +261,7 @@ namespace zenvara.sat.imprimir
 
                 if (infAdic.obsFisco != null)
                     foreach (CfeRecepcao.envCFeCFeInfCFeInfAdicObsFisco obsFisco in infAdic.obsFisco)
-                        if (!string.IsNullOrEmpty(obsFisco.xTexto) && !obsFisco.Equals("xTexto1"))
+                        if (!string.IsNullOrEmpty(obsFisco.xTexto) && !obsFisco.xTexto.Equals("xTexto1"))
                         {
                             ticket.AddLinhaObs(Environment.NewLine);
                             ticket.AddLinhaObs(obsFisco.xTexto);

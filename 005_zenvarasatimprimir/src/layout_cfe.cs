@@ -264,8 +264,8 @@ namespace zenvara.sat.imprimir
             printFont_It = new Font("Consolas", fontSize_M, FontStyle.Regular);
 
 
-            // Each call builds a new PrintDocument, but y, count and imageHeight are never reset.
-            // A second PrintTicket on the same instance would start further down the page.
+            // Each call builds a new PrintDocument; every rendering starts again at the top of the
+            // page.
             pr = new PrintDocument();
 
             pr.PrintPage += new PrintPageEventHandler(pr_PrintPage);
@@ -299,6 +299,8 @@ namespace zenvara.sat.imprimir
             // and the image-height conversions rely on this unit.
             UnidadeMono.Preparar(sender, e.Graphics);
             this.gfx = e.Graphics;
+            this.y = 0;
+            this.imageHeight = 0;
             this.Draw_Cabecalho();
             this.Draw_separador();
             this.Draw_Extrato();
@@ -311,9 +313,10 @@ namespace zenvara.sat.imprimir
             else
                 Draw_CUPOM();
 
-            // The images are disposed after the first page is drawn. A second rendering of the
-            // same document, for example printing from the preview, would draw disposed images,
-            // and the surrounding try/catch blocks would hide the failure.
+            // The images are disposed after the page is printed. The preview's rendering keeps
+            // them, so printing from the preview still draws them.
+            if (((PrintDocument)sender).PrintController.IsPreview)
+                return;
             if (headerImage != null)
             {
                 this.HeaderImage.Dispose();
@@ -514,8 +517,8 @@ namespace zenvara.sat.imprimir
 
                         // Once the running line passes 30 characters, the words collected before
                         // the current one are printed, and the current word starts a new line. A
-                        // first word longer than 30 characters prints an empty line first.
-                        if (cur.Length > maxCharIndex)
+                        // first word longer than 30 characters has nothing before it to print.
+                        if (cur.Length > maxCharIndex && accum.Length > 0)
                         {
                             gfx.DrawString(accum, printFont_G, myBrush, UnidadeMono.Mm(20), this.YPosicao_vertical(this.printFont_G), new StringFormat());
                             count++;
@@ -580,6 +583,7 @@ namespace zenvara.sat.imprimir
                         line = "Clube SLIM";
                     this.LinhaCentral(line, intfont);
                 }
+                intfont.Dispose();
             }
 
         }
@@ -613,8 +617,8 @@ namespace zenvara.sat.imprimir
         {
             line = "\r\n";
             // A blank line with a 6-point font, so the gap is smaller than a normal text line.
-            Font intfont = new Font("Arial", 6, FontStyle.Regular);
-            gfx.DrawString(line, intfont, myBrush, this.leftMargin, this.YPosicao_vertical(intfont), new StringFormat());
+            using (Font intfont = new Font("Arial", 6, FontStyle.Regular))
+                gfx.DrawString(line, intfont, myBrush, this.leftMargin, this.YPosicao_vertical(intfont), new StringFormat());
             this.count++;
         }
 
@@ -976,9 +980,8 @@ namespace zenvara.sat.imprimir
                     // X is the paper width times the image width in millimetres, halved. For
                     // example, 200 px gives about 0.53 mm and 74 * 0.53 / 2 ≈ 19.6.
                     gfx.DrawImage(this.QRCode, new PointF(UnidadeMono.Mm(this.PapelWidthMM * i_width / 2), this.YPosicao_vertical(this.printFont_P)));
-                    // This division is integer division, because Height and 58 are both int. A
-                    // 100-pixel-high image gives 1 * 15 = 15, not about 25.9.
-                    float img_size = (this.QRCode.Height / 58) * 15;
+                    // A 100-pixel-high image gives about 25.9.
+                    float img_size = (this.QRCode.Height / 58F) * 15;
 
                     // This assigns rather than adds, so it replaces any image height still
                     // pending. It also adds the font size in points as if it were page
@@ -1092,10 +1095,9 @@ namespace zenvara.sat.imprimir
                 int relogio = Convert.ToInt32(Math.Ceiling(subtra));
                 total = pag + "".PadRight(relogio, ' ') + valor;
                 float tam2 = this.MeasureDisplayStringWidth(total, f);
-                // Comparing floats for exact equality almost never succeeds, so the else branch is
-                // the normal path.
+                // The widths are whole millimetres, so a line can fit exactly; it is kept as it is.
                 if (tam2.Equals(PapelWidthMM))
-                    total = total + valor;
+                    return total;
                 else
                 {
                     relogio = Convert.ToInt32(Math.Floor(tam2));
@@ -1106,14 +1108,13 @@ namespace zenvara.sat.imprimir
                         while (balan == false)
                         {        //Aqui sequencia de códigos para "encaixar"o valor na margem final
                             tam2 = this.MeasureDisplayStringWidth(total, f);
-                            // The loop stops only at a width of exactly 72 or 73. Removing one
-                            // character at a time, or left-padding to 60, may never land on those
-                            // widths, and the loop then does not end.
+                            // The loop stops at a width of 72 or 73. Wider lines, 74 included, lose
+                            // one character at a time until they get there.
                             if ((tam2 == 72) || (tam2 == 73))
                             {
                                 balan = true;
                             }
-                            else if (tam2 > 74)
+                            else if (tam2 > 73)
                             {
                                 total = total.Replace(pag, "");
                                 total = total.Remove(0, 1);

@@ -424,10 +424,9 @@ namespace zenvara.sat.imprimir
         {
             foreach (string row in linha_obs)
             {
-                // The row's character count is compared with the paper width in millimetres (75).
-                // Longer rows are cut into 50-character pieces. For example, a 120-character row
-                // prints as 50, 50 and 20.
-                if (row.Length > PapelWidthMM)
+                // Rows longer than 50 characters are cut into 50-character pieces. For example, a
+                // 120-character row prints as 50, 50 and 20.
+                if (row.Length > 50)
                 {
                     int start = 0;
                     int length = row.Length;
@@ -880,8 +879,7 @@ namespace zenvara.sat.imprimir
                 {
                     gfx.DrawImage(QRCode, new Point((int)UnidadeMono.Mm(13), (int)YPosicao_vertical(printFont_P) + (int)UnidadeMono.Mm(3)));
                     double h = (((double)QRCode.Height / (double)58) * 15);
-                    // This sets imageHeight instead of adding to it, unlike the barcode.
-                    imageHeight = (int)Math.Round(h) + 3;
+                    imageHeight += (int)Math.Round(h) + 3;
                 }
                 catch (Exception ex)
                 {
@@ -897,7 +895,7 @@ namespace zenvara.sat.imprimir
                 {
                     gfx.DrawImage(QRCodeCanc, new Point((int)UnidadeMono.Mm(13), (int)YPosicao_vertical(printFont_P) + (int)UnidadeMono.Mm(3)));
                     double h = (((double)QRCodeCanc.Height / (double)58) * 15);
-                    imageHeight = (int)Math.Round(h) + 3;
+                    imageHeight += (int)Math.Round(h) + 3;
                 }
                 catch (Exception ex)
                 {
