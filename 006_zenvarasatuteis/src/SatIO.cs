@@ -222,10 +222,11 @@ namespace zenvara.sat.uteis
             XmlDocument xDoc = new XmlDocument();
             xDoc.LoadXml(xml);
             string sPathName = string.Empty;
+            CriarDiretorio(local);
             if (string.IsNullOrEmpty(variaveis.Instance.PathXmlEmProcesso))
-                sPathName = variaveis.Instance.PathStartup + string.Format(@"\@@Erro_{0}.xml", DateTime.Now.ToString("dd-MM-yyyy-HHmmss"));
+                sPathName = local + string.Format(@"\@@Erro_{0}.xml", DateTime.Now.ToString("dd-MM-yyyy-HHmmss"));
             else
-                sPathName = variaveis.Instance.PathXmlEmProcesso.Replace(".xml", "x_erro.xml");
+                sPathName = local + variaveis.Instance.PathXmlEmProcesso.Substring(variaveis.Instance.PathXmlEmProcesso.LastIndexOf('\\')).Replace(".xml", "x_erro.xml");
 
             using (XmlTextWriter wt = new XmlTextWriter(sPathName, new UTF8Encoding(false)))
             {
@@ -621,8 +622,8 @@ namespace zenvara.sat.uteis
         #endregion
 
         /// <summary>
-        /// Copies on a new thread, so the caller does not wait and copy errors are not reported
-        /// back to it.
+        /// Copies on a new thread, so the caller does not wait; a copy that fails is dropped and
+        /// not reported back to it.
         /// </summary>
         public static void CopyFile()
         {
@@ -636,13 +637,19 @@ namespace zenvara.sat.uteis
         /// </summary>
         static void CopiarThread()
         {
-            if (File.Exists(variaveis.Instance.PathXmlEmProcesso))
+            try
             {
-                string Destino = FileName(Tipos.Funcao.PastaNuvem);
-                if (File.Exists(Destino))
-                    DeletarXML(Destino);
+                if (File.Exists(variaveis.Instance.PathXmlEmProcesso))
+                {
+                    string Destino = FileName(Tipos.Funcao.PastaNuvem);
+                    if (File.Exists(Destino))
+                        DeletarXML(Destino);
 
-                File.Copy(variaveis.Instance.PathXmlEmProcesso, Destino, true);
+                    File.Copy(variaveis.Instance.PathXmlEmProcesso, Destino, true);
+                }
+            }
+            catch
+            {
             }
         }
     }

@@ -263,8 +263,9 @@ namespace zenvara.sat.uteis
                 get
                 {
                     string _cnpj = string.Empty;
-                    if(!string.IsNullOrEmpty(Ultimo_CF))
-                        _cnpj = Ultimo_CF.Substring(6, 14);
+                    // Taken from the key's digits, so a "CFe" prefix does not shift it.
+                    if(!string.IsNullOrEmpty(Ultimo_CF) && Funcoes.ExtrairNumero(Ultimo_CF).Length >= 20)
+                        _cnpj = Funcoes.ExtrairNumero(Ultimo_CF).Substring(6, 14);
                     return _cnpj;
                 }
             }
