@@ -264,8 +264,9 @@ namespace zenvara.sat.uteis
                 {
                     string _cnpj = string.Empty;
                     // Taken from the key's digits, so a "CFe" prefix does not shift it.
-                    if(!string.IsNullOrEmpty(Ultimo_CF) && Funcoes.ExtrairNumero(Ultimo_CF).Length >= 20)
-                        _cnpj = Funcoes.ExtrairNumero(Ultimo_CF).Substring(6, 14);
+                    string _chave = Funcoes.ExtrairNumero(Ultimo_CF);
+                    if(_chave.Length >= 20)
+                        _cnpj = _chave.Substring(6, 14);
                     return _cnpj;
                 }
             }
