@@ -11,7 +11,7 @@ using zenvara.sat.externo;
 using zenvara.sat.uteis;
 
 /// <summary>
-/// Sales and cancellations of 003 joined as the program joins them (TXT or builder -> Venda /
+/// Sales and cancellations of zenvara.sat.dados joined as the program joins them (TXT or builder -> Venda /
 /// Cancelar -> Caixa -> RetornoOK / RetornoCancel), against the SAT stand-in of stubs/sat (own
 /// state file per test, activation code 12345678) and the CUPS PDF queue "PDF" of
 /// stubs/printer/setup-printer.sh, which must exist: a print failure opens a MessageBox.

@@ -11,7 +11,7 @@ using zenvara.sat.imprimir;
 using zenvara.sat.uteis;
 
 /// <summary>
-/// Receipt printing (005) to the CUPS PDF queue "PDF" of stubs/printer/setup-printer.sh; cups-pdf
+/// Receipt printing (zenvara.sat.imprimir) to the CUPS PDF queue "PDF" of stubs/printer/setup-printer.sh; cups-pdf
 /// writes to ~/PDF. The PDFs are read back with pdftotext, pdftoppm and zbarimg (poppler-utils,
 /// zbar-tools). The signed documents are written as the SAT returns them (XML_LAYOUT).
 /// </summary>
