@@ -37,16 +37,16 @@ namespace zenvara.sat.dados
         public CancelarHelperTxt(string pathTxt)
         {
             PathTxt = pathTxt;
-            InstaceObj();
+            InstanceObj();
         }
 
         public CancelarHelperTxt(List<string> rows)
         {
             this.rows = rows;
-            InstaceObj();
+            InstanceObj();
         }
 
-        private void InstaceObj()
+        private void InstanceObj()
         {
             oCanc = new CFeCanc();
             oCanc.infCFe = new CFeCancInfCFe();
@@ -89,8 +89,7 @@ namespace zenvara.sat.dados
 
         private List<string> Split(string rowAtual)
         {
-            List<string> retorno = rowAtual.Split('|').ToList();
-            return retorno;
+            return rowAtual.Split('|').ToList();
         }
 
         private void RowTest(List<string> campos)

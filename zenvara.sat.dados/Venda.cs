@@ -198,7 +198,7 @@ namespace zenvara.sat.dados
 
                 // If field 1 is not numeric, TryParse leaves i at 0, and 0 is one of the codes
                 // that raise the alert below.
-                int.TryParse(arrRet[1].ToString(), out i);
+                int.TryParse(arrRet[1], out i);
                 // These codes mean the sale may have been authorised even though no document came
                 // back. Only they open the dialog and offer the support e-mail.
                 if (i == 6000 || i == 0 || i == 8000)

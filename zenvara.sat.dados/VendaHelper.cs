@@ -144,7 +144,7 @@ namespace zenvara.sat.dados
             prod.nItem = (prods.Count + 1).ToString();
             prods.Add(prod);
             this.cfe.infCFe.det = prods.ToArray();
-            // Clearing prod means the next Prod, ICMS, PIS or COFINS call starts a new item. Tax
+            // Clearing prod means the next Prod call starts a new item. ICMS, PIS or COFINS tax
             // setters called after this point and before Prod will throw, because they dereference
             // prod.
             prod = null;
@@ -392,7 +392,7 @@ namespace zenvara.sat.dados
         }
 
         /// <summary>
-        /// PIS Não posP
+        /// PIS NT
         /// </summary>
         /// <param name="cst">Código de Situação Tributária do PIS.
         ///     Domínio: [04 – Operação Tributável (Tributação Monofásica Alíquota Zero)| 05 – Operação Tributável (Alíquota Zero)| 06 – Operação Tributável (Isenta da Contribuição)| 08 – Operação sem Incidência da Contribuição| 99 – Outras Operações]

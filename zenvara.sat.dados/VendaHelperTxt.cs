@@ -389,14 +389,14 @@ namespace zenvara.sat.dados
         oCfe.infCFe.ide.signAC = campos[2].Trim();
       else
         oCfe.infCFe.ide.signAC = variaveis.Instance.Param.SignAC;
-      int nControle = 0;
+      int nCaixa = 0;
       if (campos.Count > 3)
-        int.TryParse(campos[3].ToString(), out nControle);
+        int.TryParse(campos[3], out nCaixa);
       // Field 3 is optional; when it is absent, zero, negative or not a number, the configured PDV
       // number is used, padded to three digits (e.g. 7 gives "007").
-      if (nControle < 1)
-        int.TryParse(variaveis.Instance.Param.nPDV, out nControle);
-      oCfe.infCFe.ide.numeroCaixa = nControle.ToString().PadLeft(3, '0');
+      if (nCaixa < 1)
+        int.TryParse(variaveis.Instance.Param.nPDV, out nCaixa);
+      oCfe.infCFe.ide.numeroCaixa = nCaixa.ToString().PadLeft(3, '0');
     }
     private void emit(List<string> campos)
     {
@@ -559,23 +559,23 @@ namespace zenvara.sat.dados
       iSSQN.vDeducISSQN = Funcoes.DecToStr(Funcoes.StrToDec(campos[1]), 2);
       iSSQN.vAliq = Funcoes.DecToStr(Funcoes.StrToDec(campos[2]), 2);
 
-      string val = campos[3].ToString().Trim();
+      string val = campos[3].Trim();
       // Municipality code is kept only at 7 characters, service list item at 5 and municipal tax
       // code at 20; other lengths leave the field unset.
       if (!string.IsNullOrEmpty(val) && val.Length.Equals(7))
         iSSQN.cMunFG = val;
 
-      val = campos[4].ToString().Trim();
+      val = campos[4].Trim();
       if (!string.IsNullOrEmpty(val) && val.Length.Equals(5))
         iSSQN.cListServ = val;
 
-      val = campos[5].ToString().Trim();
+      val = campos[5].Trim();
       if (!string.IsNullOrEmpty(val) && val.Length.Equals(20))
         iSSQN.cServTribMun = val;
 
-      iSSQN.cNatOp = campos[6].ToString().Trim().PadLeft(2, '0');
+      iSSQN.cNatOp = campos[6].Trim().PadLeft(2, '0');
 
-      iSSQN.indIncFisc = campos[7].ToString().Trim();
+      iSSQN.indIncFisc = campos[7].Trim();
 
       InstanceImposto();
       detProd.imposto.Item = iSSQN;
