@@ -142,7 +142,7 @@ namespace zenvara.sat.externo
             {
                 for (int i = 0; i < 6; i++)
                 {
-                    string nSession = Funcoes.GetSessao();
+                    Funcoes.GetSessao();
                 }
                 variaveis.Instance.nTentativas += 1;
                 return TpRetorno.TenteNovamente;

@@ -150,10 +150,10 @@ namespace zenvara.sat.externo
                 IntPtr ip = GetProcAddress(dll, "ConsultarStatusOperacional");
                 if (ip == IntPtr.Zero)
                     throw new Exception(string.Format("Método \"{0}\" não encontrado na dll \"{1}\"", "ConsultarStatusOperacional", Environment.CurrentDirectory + dllName));
-                ConsultarStatusOperacional teste = (ConsultarStatusOperacional)Marshal.GetDelegateForFunctionPointer(ip, typeof(ConsultarStatusOperacional));
+                ConsultarStatusOperacional status = (ConsultarStatusOperacional)Marshal.GetDelegateForFunctionPointer(ip, typeof(ConsultarStatusOperacional));
                // The returned text is copied into a managed string. The native buffer is not
                // released here.
-               return Marshal.PtrToStringAnsi(teste(int.Parse(nSessao), cAtivacao));
+               return Marshal.PtrToStringAnsi(status(int.Parse(nSessao), cAtivacao));
             }
             catch (Exception ex)
             {
@@ -175,10 +175,10 @@ namespace zenvara.sat.externo
                 IntPtr ip = GetProcAddress(dll, "AtivarSAT");
                 if (ip == IntPtr.Zero)
                     throw new Exception(string.Format("Método \"{0}\" não encontrado na dll \"{1}\"", "AtivarSAT", Environment.CurrentDirectory + dllName));
-                AtivarSAT teste = (AtivarSAT)Marshal.GetDelegateForFunctionPointer(ip, typeof(AtivarSAT));
+                AtivarSAT ativar = (AtivarSAT)Marshal.GetDelegateForFunctionPointer(ip, typeof(AtivarSAT));
                 // subComando and cUF pass straight through as ints without range checks. Their
                 // meaning is defined by the device library.
-                return Marshal.PtrToStringAnsi(teste(int.Parse(nSessao), subComando, cAtivacao, CNPJ, cUF));
+                return Marshal.PtrToStringAnsi(ativar(int.Parse(nSessao), subComando, cAtivacao, CNPJ, cUF));
             }
             catch (Exception ex)
             {
@@ -199,11 +199,11 @@ namespace zenvara.sat.externo
                 IntPtr ip = GetProcAddress(dll, "ComunicarCertificadoICPBRASIL");
                 if (ip == IntPtr.Zero)
                     throw new Exception(string.Format("Método \"{0}\" não encontrado na dll \"{1}\"", "ComunicarCertificadoICPBRASIL", Environment.CurrentDirectory + dllName));
-                ComunicarCertificadoICPBRASIL teste = (ComunicarCertificadoICPBRASIL)Marshal.GetDelegateForFunctionPointer(ip, typeof(ComunicarCertificadoICPBRASIL));
+                ComunicarCertificadoICPBRASIL comunicar = (ComunicarCertificadoICPBRASIL)Marshal.GetDelegateForFunctionPointer(ip, typeof(ComunicarCertificadoICPBRASIL));
      
                 // The certificate string is passed through unchanged. Its format is whatever the
                 // device library expects.
-                return Marshal.PtrToStringAnsi(teste(int.Parse(nSessao), cAtivacao, certificado));
+                return Marshal.PtrToStringAnsi(comunicar(int.Parse(nSessao), cAtivacao, certificado));
             }
             catch (Exception ex)
             {
@@ -224,10 +224,10 @@ namespace zenvara.sat.externo
                 IntPtr ip = GetProcAddress(dll, "EnviarDadosVenda");
                 if (ip == IntPtr.Zero)
                     throw new Exception(string.Format("Método \"{0}\" não encontrado na dll \"{1}\"", "EnviarDadosVenda", Environment.CurrentDirectory + dllName));
-                EnviarDadosVenda teste = (EnviarDadosVenda)Marshal.GetDelegateForFunctionPointer(ip, typeof(EnviarDadosVenda));
+                EnviarDadosVenda enviar = (EnviarDadosVenda)Marshal.GetDelegateForFunctionPointer(ip, typeof(EnviarDadosVenda));
                 // The sale data is forwarded as-is, and the signed CF-e comes back inside the
                 // returned string.
-                return Marshal.PtrToStringAnsi(teste(int.Parse(nSessao), cAtivacao, pDadosVenda));
+                return Marshal.PtrToStringAnsi(enviar(int.Parse(nSessao), cAtivacao, pDadosVenda));
             }
             catch (Exception ex)
             {
@@ -248,10 +248,10 @@ namespace zenvara.sat.externo
                 IntPtr ip = GetProcAddress(dll, "CancelarUltimaVenda");
                 if (ip == IntPtr.Zero)
                     throw new Exception(string.Format("Método \"{0}\" não encontrado na dll \"{1}\"", "CancelarUltimaVenda", Environment.CurrentDirectory + dllName));
-                CancelarUltimaVenda teste = (CancelarUltimaVenda)Marshal.GetDelegateForFunctionPointer(ip, typeof(CancelarUltimaVenda));
+                CancelarUltimaVenda cancelar = (CancelarUltimaVenda)Marshal.GetDelegateForFunctionPointer(ip, typeof(CancelarUltimaVenda));
                 // chave identifies the sale to cancel. pDadosCanc carries the cancellation data,
                 // passed unchanged.
-                return Marshal.PtrToStringAnsi(teste(int.Parse(nSessao), cAtivacao, chave, pDadosCanc));
+                return Marshal.PtrToStringAnsi(cancelar(int.Parse(nSessao), cAtivacao, chave, pDadosCanc));
             }
             catch (Exception ex)
             {

@@ -53,8 +53,8 @@ namespace zenvara.sat.externo
                 // The ANSI reply is turned back into its raw bytes with the machine's default code
                 // page and then decoded as UTF-8, so accented text in the status message shows
                 // correctly only when the device actually sent UTF-8 bytes.
-                byte[] iso8_89 = Encoding.Default.GetBytes(res);
-                return Encoding.UTF8.GetString(iso8_89);
+                byte[] bytes = Encoding.Default.GetBytes(res);
+                return Encoding.UTF8.GetString(bytes);
             }
             catch (Exception ex)
             {

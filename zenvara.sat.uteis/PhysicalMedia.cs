@@ -94,8 +94,7 @@ namespace zenvara.sat.uteis
                 }
             }
             // Ordered by name so the list reads "C:", "D:", "E:" whatever order WMI returns.
-            IQueryable<PhysicalMedia> queryableResult = result.OrderBy(item => item.Drive).AsQueryable();
-            return queryableResult;
+            return result.OrderBy(item => item.Drive).AsQueryable();
         }
 
         /// <summary>
@@ -119,8 +118,7 @@ namespace zenvara.sat.uteis
                     }
                 }
             }
-            IQueryable<string> queryableResult = result.AsQueryable();
-            return queryableResult;
+            return result.AsQueryable();
         }
 
         /// <summary>

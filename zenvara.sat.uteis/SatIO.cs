@@ -348,17 +348,17 @@ namespace zenvara.sat.uteis
             bool isFile = false;
             try
             {
-                XmlDocument xDaods = new XmlDocument();
+                XmlDocument xDados = new XmlDocument();
 
                 if (File.Exists(sDados))
                 {
                     isFile = true;
-                    xDaods.Load(ByteToStr(ReadFile(sDados)));
+                    xDados.Load(ByteToStr(ReadFile(sDados)));
                 }
                 else
-                    xDaods.LoadXml(sDados);
+                    xDados.LoadXml(sDados);
 
-                return xDaods;
+                return xDados;
             }
             catch(Exception e)
             {

@@ -35,7 +35,6 @@ namespace zenvara.sat.uteis
                         serializer.Serialize(stream, objeto);
                         stream.Position = 0;
                         xml = XElement.Load(reader);
-                        xml.Attributes();
 
                         xml.Attributes().Where(x => x.Name.LocalName.Equals("xsd") || x.Name.LocalName.Equals("xsi")).Remove();
                     }
@@ -47,9 +46,7 @@ namespace zenvara.sat.uteis
                 throw ex;
             }
 
-            string s = xml.ToString();
-
-            return s;
+            return xml.ToString();
         }
 
         /// <summary>
@@ -63,7 +60,7 @@ namespace zenvara.sat.uteis
                 if (File.Exists(xDados))
                 {
                     // Encoding detection is on, so a byte order mark overrides UTF-8.
-                    StreamReader reader = new StreamReader((Stream)SatIO.ByteToStr(SatIO.ReadFile(xDados)), Encoding.UTF8, true);
+                    StreamReader reader = new StreamReader(SatIO.ByteToStr(SatIO.ReadFile(xDados)), Encoding.UTF8, true);
                     XmlSerializer serializer = new XmlSerializer(objeto.GetType());
                     return serializer.Deserialize(reader);
                 }
