@@ -413,14 +413,14 @@ namespace zenvara.sat.imprimir
             decimal vAcrDesc;
             decimal vDesconto;
             decimal vOutros;
-            decimal vRateio;
+            decimal vTotalBruto;
 
             bool bPrintTot = false;
 
             vCFe = Funcoes.StrToDec(total.vCFe);
             vDesconto = Funcoes.StrToDec(total.ICMSTot.vDesc);
             vOutros = Funcoes.StrToDec(total.ICMSTot.vOutro);
-            vRateio = Funcoes.StrToDec(total.ICMSTot.vProd);
+            vTotalBruto = Funcoes.StrToDec(total.ICMSTot.vProd);
             vAcrDesc = 0;
             if (total.DescAcrEntr != null)
                 vAcrDesc = Funcoes.StrToDec(total.DescAcrEntr.Item);
@@ -429,7 +429,7 @@ namespace zenvara.sat.imprimir
             // first adjustment line. bPrintTot makes sure it is not repeated.
             if (vAcrDesc > 0)
             {
-                ticket.AddLinhaTotais("Total bruto de itens :", vRateio.ToString("n2"));
+                ticket.AddLinhaTotais("Total bruto de itens :", vTotalBruto.ToString("n2"));
                 // The subtotal adjustment is printed as a surcharge only when the choice element
                 // is vAcresSubtot. Any other element is printed as a discount.
                 if (total.DescAcrEntr.ItemElementName == CfeRecepcao.ItemChoiceType1.vAcresSubtot)
@@ -447,7 +447,7 @@ namespace zenvara.sat.imprimir
             if (vDesconto > 0)
             {
                 if (!bPrintTot)
-                    ticket.AddLinhaTotais("Total bruto de itens :", vRateio.ToString("n2"));
+                    ticket.AddLinhaTotais("Total bruto de itens :", vTotalBruto.ToString("n2"));
                 ticket.AddLinhaTotais("+-", " - " + vDesconto.ToString("n2"));
                 bPrintTot = true;
             }
@@ -455,7 +455,7 @@ namespace zenvara.sat.imprimir
             if (vOutros > 0)
             {
                 if (!bPrintTot)
-                    ticket.AddLinhaTotais("Total bruto de itens :", vRateio.ToString("n2"));
+                    ticket.AddLinhaTotais("Total bruto de itens :", vTotalBruto.ToString("n2"));
                 ticket.AddLinhaTotais("+-", " + " + vOutros.ToString("n2"));
                 bPrintTot = true;
             }
@@ -491,7 +491,6 @@ namespace zenvara.sat.imprimir
 
         private void Imprimir_Pgto(CfeRecepcao.envCFeCFeInfCFePgto p)
         {
-            string MP = string.Empty;
             string descPgto = "Dinheiro:";
             decimal vPgtoDin = 0;
             decimal vPgtoCredito = 0;
@@ -617,7 +616,7 @@ namespace zenvara.sat.imprimir
                 }
                 // xTpDoc is the name of the element holding the document, such as CPF or CNPJ, so
                 // it prints as the label.
-                linha = xTpDoc.ToString() + " do Consumidor: " + xDoc;
+                linha = xTpDoc + " do Consumidor: " + xDoc;
 
 
                 ticket.AddLinhalinha_Cliente(linha);

@@ -355,7 +355,7 @@ namespace zenvara.sat.imprimir
             this.Draw_separador();
             if (!variaveis.Instance.Param.PrintResum)
             {
-                this.Draw_Cabechalho_Itens();
+                this.Draw_Cabecalho_Itens();
                 this.Draw_separador();
                 if (variaveis.Instance.Param.PrintTXTResum)
                     this.Draw_ItensTest();
@@ -484,13 +484,13 @@ namespace zenvara.sat.imprimir
             // This gives 73 dashes followed by CR LF, 75 characters in all. Drawing the line break
             // is what moves the next line down.
             line = "\r\n".PadLeft(75, '-');
-            int widht = MeasureDisplayStringWidth(line, this.printFont_P);
+            int width = MeasureDisplayStringWidth(line, this.printFont_P);
             // The width is compared in millimetres, and anything over that width is trimmed from
             // the end of the line. The text is measured with the P font but drawn with the M font.
-            if (widht > this.PapelWidthMM)
+            if (width > this.PapelWidthMM)
             {
-                widht = widht - line.Length;
-                line = line.Remove(line.Length - widht, widht);
+                width = width - line.Length;
+                line = line.Remove(line.Length - width, width);
 
             }
             gfx.DrawString(line, printFont_M, myBrush, this.leftMargin, this.YPosicao_vertical(this.printFont_P), new StringFormat());
@@ -629,7 +629,7 @@ namespace zenvara.sat.imprimir
         ///             Descontos sobre item
         ///                desconto de 1% sobre reais  (0,80)
         /// </summary>
-        private void Draw_Cabechalho_Itens()
+        private void Draw_Cabecalho_Itens()
         {
             gfx.DrawString("#|COD|DESC|QTD|UN|VL UN R$|VL TR R$*|VL ITEM R$", printFont_M, myBrush, this.leftMargin, this.YPosicao_vertical(this.printFont_P), new StringFormat());
             this.count++;
@@ -660,7 +660,6 @@ namespace zenvara.sat.imprimir
                         s = string.Format("{0,13:S} {1,26:S}", item.prod.cEAN.PadLeft(13, '0'), Prod1.Trim().PadRight(27, ' '));
                     }
                     s = s.ToUpper();
-                    int s2 = (int)this.GetFontSize(s, printFont_It).Width;
 
                     line = s;
                     gfx.DrawString(line, printFont_It, myBrush, this.leftMargin, this.YPosicao_vertical(this.printFont_P), new StringFormat());
@@ -670,9 +669,9 @@ namespace zenvara.sat.imprimir
                     int quant = 0;
                     // The quantity is split on the '.' in its text. A quantity written without a
                     // '.' makes index [1] throw, and Draw_Itens then rethrows with its name added.
-                    int.TryParse(item.prod.qCom.ToString().Split('.')[0], out quant);
+                    int.TryParse(item.prod.qCom.Split('.')[0], out quant);
                     string quantidade = "0";
-                    int.TryParse(item.prod.qCom.ToString().Split('.')[1], out q);
+                    int.TryParse(item.prod.qCom.Split('.')[1], out q);
                     // A quantity with a nonzero fractional part prints with 3 decimals. Otherwise
                     // it prints as a whole number.
                     if (q > 0)
@@ -698,7 +697,6 @@ namespace zenvara.sat.imprimir
                         item.prod.vProd.PadLeft(10, ' '));
 
                     s = s.ToUpper();
-                    s2 = MeasureDisplayStringWidth(s, printFont_It);
 
                     line = s;
                     gfx.DrawString(line, printFont_It, myBrush, this.leftMargin, this.YPosicao_vertical(this.printFont_P), new StringFormat());
@@ -904,8 +902,7 @@ namespace zenvara.sat.imprimir
             foreach (DataRow dr in this.dtPgto.Rows)
             {
 
-                string Linha = LinhaTotais(dr[0].ToString(), dr[1].ToString(), printFont_M );
-                line = Linha;
+                line = LinhaTotais(dr[0].ToString(), dr[1].ToString(), printFont_M );
                 this.leftMargin = 0;
                 gfx.DrawString(line, printFont_M, myBrush, this.leftMargin, this.YPosicao_vertical(this.printFont_P), new StringFormat());
                 this.count++;
@@ -1001,8 +998,8 @@ namespace zenvara.sat.imprimir
                     float i_width = ConvertPXToMM(QRCodeCanc.Width);
                     gfx.DrawImage(this.QRCodeCanc, new PointF(UnidadeMono.Mm(this.PapelWidthMM * i_width / 2), this.YPosicao_vertical(this.printFont_P)));
                     double img_size = (this.QRCodeCanc.Height / 58.0) * 15;
-                    // Unlike DrawQRCode, this divides as floating point and rounds, then adds 0.7
-                    // instead of the font size.
+                    // Unlike DrawQRCode, this rounds the height and adds 0.7 instead of the font
+                    // size.
                     this.imageHeight = (float)Math.Round(img_size) + 0.7F;
                 }
                 catch (Exception) { }
@@ -1027,7 +1024,7 @@ namespace zenvara.sat.imprimir
         }
 
         /// <summary>
-        /// Millimetres per pixel at 96 dpi, the inverse of PXPorMilimetro.
+        /// One hundredth of the millimetres per pixel at 96 dpi (the inverse of PXPorMilimetro).
         /// </summary>
         private float MilimetroPorPX
         {
@@ -1041,16 +1038,12 @@ namespace zenvara.sat.imprimir
 
         private float ConvertMMToPX(float mm)
         {
-            float t = mm * PXPorMilimetro;
-
-            return t;
+            return mm * PXPorMilimetro;
         }
 
         private float ConvertPXToMM(float px)
         {
-            float t = px * MilimetroPorPX;
-
-            return t;
+            return px * MilimetroPorPX;
         }
 
         //Aqui se calcula do espaço que determinado texto ira aparecer em tela
@@ -1092,17 +1085,17 @@ namespace zenvara.sat.imprimir
                 float tam1 = this.MeasureDisplayStringWidth(pag + valor, f);
                 string total = string.Empty;
                 float subtra = PapelWidthMM - tam1;
-                int relogio = Convert.ToInt32(Math.Ceiling(subtra));
-                total = pag + "".PadRight(relogio, ' ') + valor;
+                int espacos = Convert.ToInt32(Math.Ceiling(subtra));
+                total = pag + "".PadRight(espacos, ' ') + valor;
                 float tam2 = this.MeasureDisplayStringWidth(total, f);
                 // The widths are whole millimetres, so a line can fit exactly; it is kept as it is.
                 if (tam2.Equals(PapelWidthMM))
                     return total;
                 else
                 {
-                    relogio = Convert.ToInt32(Math.Floor(tam2));
-                    relogio = Convert.ToInt32(Math.Ceiling(PapelWidthMM)) - relogio;
-                    if (relogio < 0)
+                    espacos = Convert.ToInt32(Math.Floor(tam2));
+                    espacos = Convert.ToInt32(Math.Ceiling(PapelWidthMM)) - espacos;
+                    if (espacos < 0)
                     {
                         Boolean balan = false;
                         while (balan == false)
@@ -1127,9 +1120,9 @@ namespace zenvara.sat.imprimir
                     else
                     {   //Aqui e o tratamento do espaçamento antes do valor total.
                         if (f.Bold)
-                            total = total.Replace(valor, "".PadRight(relogio - 1, ' ')) + valor;
+                            total = total.Replace(valor, "".PadRight(espacos - 1, ' ')) + valor;
                         else
-                            total = total.Replace(valor, "".PadRight(relogio - 1, ' ')) + valor;
+                            total = total.Replace(valor, "".PadRight(espacos - 1, ' ')) + valor;
                     }
                 }
                 return total;

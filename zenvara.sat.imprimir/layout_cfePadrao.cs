@@ -314,7 +314,7 @@ namespace zenvara.sat.imprimir
 
             if (bResumo == false)
             {
-                Draw_Cabechalho_Itens();
+                Draw_Cabecalho_Itens();
                 Draw_separador();
 
                 Draw_Itens();
@@ -407,8 +407,8 @@ namespace zenvara.sat.imprimir
                 line = LinhaCentral(row, printFont_PN);
                 leftMargin = 0;
 
-                // The first extract line is positioned using the regular small font height, and
-                // the later lines use the bold one. Both are built from the same point size.
+                // count_ stays 0, so every extract line is positioned with the regular small font
+                // height, though drawn in the bold one of the same point size.
                 if (count_ == 0)
                     gfx.DrawString(line, printFont_PN, myBrush, leftMargin, YPosicao_vertical(printFont_P), new StringFormat());
                 else
@@ -583,7 +583,7 @@ namespace zenvara.sat.imprimir
             count += 1;
         }
 
-        private void Draw_Cabechalho_Itens()
+        private void Draw_Cabecalho_Itens()
         {
             gfx.DrawString("#|COD|DESC|QTD|UN|VL UN R$|VL TR R$*|VL ITEM R$", printFont_M, myBrush, leftMargin, YPosicao_vertical(printFont_P), new StringFormat());
             count += 1;
@@ -605,9 +605,9 @@ namespace zenvara.sat.imprimir
                     linha = row.nItem + " " + row.prod.cProd.PadLeft(4, '0') + " " + xProd;
                     linha = linha.ToUpper();
 
-                    int gHeight = MeasureDisplayStringWidth(linha, printFont_It);
+                    int largura = MeasureDisplayStringWidth(linha, printFont_It);
 
-                    if (gHeight > 75)
+                    if (largura > PapelWidthMM)
                         xProd = xProd.Remove(xProd.Length - 1, 1);
                     else
                     {
@@ -626,11 +626,11 @@ namespace zenvara.sat.imprimir
                 linha = linha.ToUpper();
                 while (true)
                 {
-                    int gHeight = MeasureDisplayStringWidth(linha, printFont_It);
+                    int largura = MeasureDisplayStringWidth(linha, printFont_It);
 
                     // The line is padded or trimmed at the left until its measured width reaches
                     // 73 or 74 mm, which right-aligns it against the paper edge.
-                    if (gHeight == 73 || gHeight == 74)
+                    if (largura == 73 || largura == 74)
                     {
                         line = linha;
                         gfx.DrawString(line, printFont_It, myBrush, leftMargin, YPosicao_vertical(printFont_P), new StringFormat());
@@ -638,7 +638,7 @@ namespace zenvara.sat.imprimir
                         count += 1;
                         break;
                     }
-                    else if (gHeight > 74)
+                    else if (largura > 74)
                         linha = linha.Remove(0, 1);
                     else
                         linha = linha.PadLeft(60, ' ');
@@ -665,9 +665,9 @@ namespace zenvara.sat.imprimir
 
                     // Only the name's own width is measured here. It is trimmed or padded until it
                     // reaches 21 to 22 mm.
-                    int gHeight = (int)GetFontSize(xProd, printFont_It).Width;
+                    int largura = (int)GetFontSize(xProd, printFont_It).Width;
 
-                    if (gHeight == 21 || gHeight == 22)
+                    if (largura == 21 || largura == 22)
                     {
                         line = linha;
                         gfx.DrawString(line, printFont_It, myBrush, leftMargin, YPosicao_vertical(printFont_P), new StringFormat());
@@ -675,7 +675,7 @@ namespace zenvara.sat.imprimir
                         count += 1;
                         break;
                     }
-                    else if (gHeight > 22)
+                    else if (largura > 22)
                         xProd = xProd.Remove(xProd.Length - 1, 1);
                     else
                         xProd = xProd.PadRight(18, ' ');
@@ -790,8 +790,7 @@ namespace zenvara.sat.imprimir
             {
                 // Totals use the bold medium font, and payments use the regular one, with the same
                 // left/right layout.
-                string linha = LinhaTotais(row[0].ToString(), row[1].ToString(), printFont_MN);
-                line = linha;
+                line = LinhaTotais(row[0].ToString(), row[1].ToString(), printFont_MN);
 
                 leftMargin = 0;
 
@@ -806,8 +805,7 @@ namespace zenvara.sat.imprimir
         {
             foreach (DataRow row in dtPgto.Rows)
             {
-                string linha = LinhaTotais(row[0].ToString(), row[1].ToString(), printFont_M);
-                line = linha;
+                line = LinhaTotais(row[0].ToString(), row[1].ToString(), printFont_M);
 
                 leftMargin = 0;
 
@@ -913,18 +911,15 @@ namespace zenvara.sat.imprimir
             gfx.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             SizeF fontSize = UnidadeMono.Tamanho(gfx, "a", f, gfx.MeasureString("a", f, new PointF(0, 0), StringFormat.GenericTypographic));
 
-            float pagewidth_in = (float)75.0;
-
-            int charcLimite = (int)(pagewidth_in / fontSize.Width);
+            int charcLimite = (int)(PapelWidthMM / fontSize.Width);
 
             // Integer division leaves an odd leftover unpadded. Values at or over the limit are
             // returned as they are, and a null value throws.
-            int liquidezEsquerda = System.Convert.ToInt32((charcLimite - valor.Length) / 2);
+            int espacos = (charcLimite - valor.Length) / 2;
 
-            if (liquidezEsquerda > 0)
+            if (espacos > 0)
             {
-                string line_ = "".PadLeft(liquidezEsquerda, ' ') + valor + "".PadRight(liquidezEsquerda, ' ');
-                return line_;
+                return "".PadLeft(espacos, ' ') + valor + "".PadRight(espacos, ' ');
             }
 
             return valor;
@@ -939,16 +934,15 @@ namespace zenvara.sat.imprimir
             gfx.TextRenderingHint = System.Drawing.Text.TextRenderingHint.AntiAlias;
             SizeF fontSize = UnidadeMono.Tamanho(gfx, "a", f, gfx.MeasureString("a", f, new PointF(0, 0), StringFormat.GenericTypographic));
 
-            float pagewidth_in = (float)74.0;
+            float pagewidth_mm = (float)74.0;
 
-            int charcLimite = (int)(pagewidth_in / fontSize.Width);
+            int charcLimite = (int)(pagewidth_mm / fontSize.Width);
 
-            int liquidezEsquerda = System.Convert.ToInt32(charcLimite - (pag.Length + valor.Length));
+            int espacos = charcLimite - (pag.Length + valor.Length);
 
             // When label and value together exceed the limit minus 2, the count passed to PadLeft
             // goes negative and it throws ArgumentOutOfRangeException.
-            string line_ = pag + "".PadLeft(liquidezEsquerda - 2, ' ') + valor;
-            return line_;
+            return pag + "".PadLeft(espacos - 2, ' ') + valor;
         }
 
         private SizeF GetFontSize(string texto, Font f)
@@ -981,7 +975,7 @@ namespace zenvara.sat.imprimir
 
         private float PXPorMilimetro
         {
-            // These are pixels per millimetre and millimetres per pixel at 96 dpi.
+            // Pixels per millimetre at 96 dpi; MilimetroPorPX is one hundredth of its inverse.
             get { return (float)3.7795277; }
         }
 
