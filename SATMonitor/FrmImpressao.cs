@@ -84,8 +84,6 @@ namespace SATMonitor
             // reassigns it and resolves dir again.
             variaveis.Instance.UltimoCFe = "35" + dataInicio.ToString("yyMM");
             var dir = new DirectoryInfo(variaveis.Instance.LocalFile(txtCancelamento_chk.Checked));
-            var s = new System.Diagnostics.Stopwatch();
-            s.Start();
 
             // Reset so PreencheTable rebuilds the table. If it is still null after the loop, no
             // file matched.
@@ -194,8 +192,6 @@ namespace SATMonitor
 
             dgv_Cfes.Columns["nCF"].HeaderText = "CF-e";
             dgv_Cfes.Columns["Mes"].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-
-            s.Stop();
 
             if (dt.Rows.Count < 1)
             {

@@ -79,17 +79,17 @@ namespace SATMonitor
                 // 12:30, so two runs within one minute write into the same folder and overwrite
                 // each other's backups.
                 String sBkpAutoDir = Path.Combine(Path.Combine(sUpgrDir, "BkpAuto.upgrade"), DateTime.Now.ToString("yyMMddHHmm"));
-                bool bNow = Directory.Exists(sExecDir);
+                bool bNovo = Directory.Exists(sExecDir);
                 bool bUpgrade = Directory.Exists(sUpgrDir);
                 
                 // Nothing is applied unless both the staged folder and the target folder exist; a
                 // missing Upgrade folder leaves the package in place for a later start.
-                if (bNow && bUpgrade)
+                if (bNovo && bUpgrade)
                 {
                     if (!Directory.Exists(sBkpAutoDir)) Directory.CreateDirectory(sBkpAutoDir);
-                    String[] msgs = Directory.GetFiles(sExecDir);
+                    String[] arquivos = Directory.GetFiles(sExecDir);
 
-                    foreach (string file in msgs)
+                    foreach (string file in arquivos)
                     {
                         string name = Path.GetFileName(file);
                         if (File.Exists(Path.Combine(sUpgrDir, name)))

@@ -136,8 +136,7 @@ namespace TxtToCfe
         {
             get
             {
-                var ws = zenvara.sat.uteis.variaveis.Instance.Param.SATMod;
-                return ws.ToString();
+                return zenvara.sat.uteis.variaveis.Instance.Param.SATMod.ToString();
             }
             set
             {
@@ -148,8 +147,7 @@ namespace TxtToCfe
         {
             get
             {
-                var ws = zenvara.sat.uteis.variaveis.Instance.Param.SATMod;
-                return (int)ws;
+                return (int)zenvara.sat.uteis.variaveis.Instance.Param.SATMod;
             }
             set
             {
@@ -193,12 +191,11 @@ namespace TxtToCfe
         {
             get
             {
-                var ver = zenvara.sat.uteis.variaveis.Instance.Param.VerSoftBasicoConf;
-                return ver.ToString();
+                return zenvara.sat.uteis.variaveis.Instance.Param.VerSoftBasicoConf.ToString();
             }
             set
             {
-                zenvara.sat.uteis.variaveis.Instance.Param.VerSoftBasicoConf = (VersaoSW)HelperEnum.ParseEnum<VersaoSW>(value);
+                zenvara.sat.uteis.variaveis.Instance.Param.VerSoftBasicoConf = HelperEnum.ParseEnum<VersaoSW>(value);
             }
         }
         public string EmailAssunto
